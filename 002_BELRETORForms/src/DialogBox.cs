@@ -10,7 +10,7 @@ namespace BELRETOR.Forms
         static string exceptionReceiverUrl;
         static DialogBox()
         {
-            exceptionReceiverUrl = "http://www.receiver.example/ExceptionReceiver/Receiver.asmx";
+            exceptionReceiverUrl = System.Configuration.ConfigurationManager.AppSettings["ExceptionReceiverUrl"] ?? "http://www.receiver.example/ExceptionReceiver/Receiver.asmx";
             cTaskDialog.PlaySystemSounds = true;
             cTaskDialog.ForceEmulationMode = true;
         }
@@ -66,6 +66,7 @@ namespace BELRETOR.Forms
             try
             {
                 BELRETOR.Forms.ExceptionReceiver.Receiver r = new BELRETOR.Forms.ExceptionReceiver.Receiver();
+                r.Url = exceptionReceiverUrl;
                 r.ReceiveAsync("BELRETOR", Title, Message, Info, exc.ToString());
             }
             catch {  }

@@ -71,9 +71,10 @@ namespace BELRETOR.TaxPayer.GUI
                 // value fails inside DirectoryInfo before the message below is used.
                 if (!(new System.IO.DirectoryInfo(value).Exists))
                     throw new Exception(Program.Messages["DirectoryNotExist"]);
-                // The old value has to be copied before the assignment below. Swapping the two
-                // lines would leave both properties holding the new path.
-                CurrentDataBaseDirPath = dataBaseDirPath;
+                // The folder the file is in is kept until the next start moves it, so a second
+                // change before then does not lose it. It is copied before the assignment below.
+                if (CurrentDataBaseDirPath == null)
+                    CurrentDataBaseDirPath = dataBaseDirPath;
                 dataBaseDirPath = value;
             }
         }

@@ -8,8 +8,6 @@ using System.Data;
 using System.Data.SqlServerCe;
 using System.Drawing;
 using System.Windows.Forms;
-using DevExpress.LookAndFeel;
-using DevExpress.Skins;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;

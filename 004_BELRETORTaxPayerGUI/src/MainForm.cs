@@ -10,8 +10,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 namespace BELRETOR.TaxPayer.GUI
 {
     using BELRETOR.Forms;
-    using BELRETOR.Forms.Resources;
-    using AppSettingInfo;
+    using BELRETOR.TaxPayer.GUI.AppSettingInfo;
     using DevExpress.XtraBars;
     using DevExpress.XtraTab;
     using DevExpress.XtraTab.ViewInfo;

@@ -6,12 +6,11 @@ using System.Reflection;
 using BELRETOR.Forms;
 using BELRETOR.Forms.Utility;
 using BELRETOR.Resources;
-using BELRETOR.Forms.TaskDialog;
 using System.Data.Common;
 using BELRETOR.Forms.Localization;
 using System.Xml.Serialization;
 using System.Resources;
-using AppSettingInfo;
+using BELRETOR.TaxPayer.GUI.AppSettingInfo;
 
 namespace BELRETOR.TaxPayer.GUI
 {

@@ -12,11 +12,9 @@ using BELRETOR.Forms;
 using System.Data;
 using BELRETOR.TaxPayer.ServicesHelper.UpdateServiceReference;
 using BELRETOR.Forms.Data;
-using BELRETOR.ExcelToDocument.Import;
 using System.Data.SqlClient;
 using System.Xml.XPath;
-using BELRETOR.ExcelToDocument.Export;
-using AppSettingInfo;
+using BELRETOR.TaxPayer.GUI.AppSettingInfo;
 
 
 namespace BELRETOR.TaxPayer.GUI

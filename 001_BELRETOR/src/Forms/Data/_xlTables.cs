@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BELRETOR.ExcelIntegration;
-using BELRETOR.TaxPayer.ServicesHelper.ClasifierService;
 
 namespace BELRETOR.Forms.Data
 {

@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+
+namespace BELRETOR.DataMatrix
+{
+    /// <summary>
+    /// Данные баркода документа: сжатый XML данных, шаблон и его версия (Document.GenerateBarCodeData)
+    /// </summary>
+    [Serializable]
+    public class DocumentData
+    {
+        public byte[] CompressedXmlData { get; set; }
+        public string TaxId { get; set; }
+        public short Version { get; set; }
+
+        public string CompressedXmlDataBase64
+        {
+            get { return Convert.ToBase64String(CompressedXmlData); }
+        }
+
+        /// <summary>
+        /// Восстанавливает объект из бинарно сериализованных данных баркода
+        /// </summary>
+        public static DocumentData FromBarcodeData(byte[] BarcodeData)
+        {
+            return (DocumentData)new BinaryFormatter().Deserialize(new MemoryStream(BarcodeData));
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace BELRETOR.Forms
+{
+    /// <summary>
+    /// Особая привязка шаблона к таблицам Informix (Template.SpecilaBinds)
+    /// </summary>
+    [Serializable]
+    public class InformixBinderRow
+    {
+    }
+}

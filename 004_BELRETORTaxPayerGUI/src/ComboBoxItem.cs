@@ -1,0 +1,37 @@
+using System;
+
+namespace BELRETOR.TaxPayer.GUI
+{
+    /// <summary>
+    ///     Элемент списка классификатора: отображаемый ключ и сохраняемое значение.
+    /// </summary>
+    public class ComboBoxItem
+    {
+        public ComboBoxItem(string key, string value, int classifierId)
+        {
+            Key = key;
+            Value = value;
+            ClassifierId = classifierId;
+        }
+
+        /// <summary>
+        ///     Текст классификатора, который видит пользователь.
+        /// </summary>
+        public string Key { get; private set; }
+
+        /// <summary>
+        ///     Значение, которое сохраняется в константе.
+        /// </summary>
+        public string Value { get; private set; }
+
+        /// <summary>
+        ///     Идентификатор классификатора.
+        /// </summary>
+        public int ClassifierId { get; private set; }
+
+        public override string ToString()
+        {
+            return Key;
+        }
+    }
+}
