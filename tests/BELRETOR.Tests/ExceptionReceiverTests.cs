@@ -28,6 +28,7 @@ namespace BELRETOR.Tests
             File.Delete(log);
             ReceiverListener receiver = new ReceiverListener(port, log);
             receiver.Start();
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DialogBox).TypeHandle);
             typeof(DialogBox).GetField("exceptionReceiverUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, receiver.Url);
 
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
