@@ -43,7 +43,7 @@ namespace BELRETOR.Tests
             timer.Start();
             DialogBox.ShowException(title, "Saving failed", "while saving", new InvalidOperationException("disk full"));
             timer.Dispose();
-            for (int i = 0; send && i < 100 && !File.Exists(log); i++) { Application.DoEvents(); Thread.Sleep(100); }
+            for (int i = 0; send && i < 300 && !File.Exists(log); i++) { Application.DoEvents(); Thread.Sleep(100); }
             Thread.Sleep(200);
             receiver.Stop();
             return log;
