@@ -150,7 +150,12 @@ namespace BELRETOR.TaxPayer.GUI
         {
             ProcessBar.Hide();
             if (e.Error != null)
-                throw new Exception(Program.Messages["ErrorSavingUpdates"] + " :" + e.Error.Message);
+            {
+                // Mono drops an exception thrown from a RunWorkerCompleted handler, so the three
+                // handlers show it themselves.
+                DialogBox.ShowException(new Exception(Program.Messages["ErrorSavingUpdates"] + " :" + e.Error.Message));
+                return;
+            }
             if (e.Cancelled)
                 throw new Exception("Thread Canceled");
 
@@ -232,7 +237,10 @@ namespace BELRETOR.TaxPayer.GUI
         {
             ProcessBar.Hide();
             if (e.Error != null)
-                throw new Exception(Program.Messages["FileUpdateFail"] + e.Error.Message);
+            {
+                DialogBox.ShowException(new Exception(Program.Messages["FileUpdateFail"] + e.Error.Message));
+                return;
+            }
             if (e.Cancelled)
                 throw new Exception("Thread Canceled");
 
@@ -309,7 +317,10 @@ namespace BELRETOR.TaxPayer.GUI
         {
             ProcessBar.Hide();
             if (e.Error != null)
-                throw new Exception(Program.Messages["ErrorGettingRemote"] + e.Error.Message);
+            {
+                DialogBox.ShowException(new Exception(Program.Messages["ErrorGettingRemote"] + e.Error.Message));
+                return;
+            }
             if (e.Cancelled)
                 throw new Exception("Thread Canceled");
 

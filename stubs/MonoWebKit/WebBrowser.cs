@@ -76,6 +76,13 @@ namespace Mono.WebKit
                 + " })(document.getElementsByTagName('*')[" + index + "]);");
         }
 
+        /// <summary>Mono's WebBrowser reloads on every Enabled change (a modal dialog over its form): the page is kept, drawn again and reported loaded.</summary>
+        internal void Reload()
+        {
+            view.Draw(page);
+            LoadFinished?.Invoke(this, new LoadFinishedEventArgs(Blank));
+        }
+
         public void ExecuteScript(string script)
         {
             Run(script);
@@ -108,7 +115,7 @@ namespace Mono.WebKit
         public void Render(string html) => throw new NotSupportedException();
         public void Render(string html, string uri, string contentType) => throw new NotSupportedException();
         public bool Initialized => throw new NotSupportedException();
-        public INavigation Navigation => throw new NotSupportedException();
+        public INavigation Navigation => new PageNavigation(this);
         public bool Offline { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         public IWindow Window => throw new NotSupportedException();
 
@@ -133,5 +140,30 @@ namespace Mono.WebKit
         public event ProgressChangedEventHandler ProgressChanged;
         public event SecurityChangedEventHandler SecurityChanged;
         public event StatusChangedEventHandler StatusChanged;
+    }
+
+    internal class PageNavigation : INavigation
+    {
+        private readonly WebBrowser browser;
+
+        public PageNavigation(WebBrowser browser)
+        {
+            this.browser = browser;
+        }
+
+        public void Reload() => browser.Reload();
+        public void Reload(ReloadOption option) => browser.Reload();
+
+        public bool CanGoBack => throw new NotSupportedException();
+        public bool CanGoForward => throw new NotSupportedException();
+        public int HistoryCount => throw new NotSupportedException();
+        public bool Back() => throw new NotSupportedException();
+        public bool Forward() => throw new NotSupportedException();
+        public void Home() => throw new NotSupportedException();
+        public void Stop() => throw new NotSupportedException();
+        public void Go(int index) => throw new NotSupportedException();
+        public void Go(int index, bool relative) => throw new NotSupportedException();
+        public void Go(string url) => throw new NotSupportedException();
+        public void Go(string url, Mono.WebBrowser.DOM.LoadFlags flags) => throw new NotSupportedException();
     }
 }

@@ -98,6 +98,10 @@ namespace UpdateService
             doc.FiscalPeriod = doc.DataConfig.Fields.Find(f => f.Name == (string)description.Attribute("FiscalPeriod"));
             doc.HtmlCode = doc.BuildHtmlForm(id => Classifiers.Find(c => c.ClassifierId == id).ClassifierData.Rows.Cast<DataRow>()
                 .ToDictionary(r => (string)r["KeyValue"], r => (string)r["DisplayValue"]));
+            // The designer's validate(): a declaration needs its fiscal code and period.
+            doc.HtmlCode = doc.HtmlCode.Replace("return true;", String.Format(
+                "return FindByName(document, 'input', '{0}').value != '' && FindByName(document, 'input', '{1}').value != '';",
+                doc.FiscalCode.Name, doc.FiscalPeriod.Name));
             doc.Reports = new List<Report> { Layout(doc, (string)description.Attribute("FullName")) };
             return doc.Serialize();
         }

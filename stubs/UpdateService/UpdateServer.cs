@@ -36,7 +36,17 @@ namespace UpdateService
             new Thread(() =>
             {
                 while (listener.IsListening)
-                    Answer(listener.GetContext());
+                {
+                    try
+                    {
+                        Answer(listener.GetContext());
+                    }
+                    catch (Exception ex)
+                    {
+                        if (listener.IsListening)
+                            Console.Error.WriteLine(ex.Message);
+                    }
+                }
             }) { IsBackground = true }.Start();
         }
 

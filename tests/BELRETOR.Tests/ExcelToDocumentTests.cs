@@ -20,7 +20,7 @@ namespace BELRETOR.Tests
     public class ExcelToDocumentTests
     {
         // Writes an .xlsx with one sheet "Data" holding the given cells (string, double or bool).
-        static string WriteWorkbook(Dictionary<string, object> cells)
+        internal static string WriteWorkbook(Dictionary<string, object> cells)
         {
             string path = Path.Combine(Path.GetTempPath(), "excel-" + Guid.NewGuid().ToString("N") + ".xlsx");
             const string main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main", rel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -26,10 +27,12 @@ namespace BELRETOR.Tests
             probe.Stop();
             string log = Path.Combine(Path.GetTempPath(), "receiver-" + port + ".log");
             File.Delete(log);
-            ReceiverListener receiver = new ReceiverListener(port, log);
-            receiver.Start();
+            // The receiver runs as its own process, as the README starts it.
+            Process receiver = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"",
+                typeof(ReceiverListener).Assembly.Location, port, log)) { UseShellExecute = false, RedirectStandardOutput = true });
+            receiver.StandardOutput.ReadLine();
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DialogBox).TypeHandle);
-            typeof(DialogBox).GetField("exceptionReceiverUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, receiver.Url);
+            typeof(DialogBox).GetField("exceptionReceiverUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "http://127.0.0.1:" + port + "/");
 
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
@@ -43,9 +46,9 @@ namespace BELRETOR.Tests
             timer.Start();
             DialogBox.ShowException(title, "Saving failed", "while saving", new InvalidOperationException("disk full"));
             timer.Dispose();
-            for (int i = 0; send && i < 300 && !File.Exists(log); i++) { Application.DoEvents(); Thread.Sleep(100); }
+            for (int i = 0; send && i < 100 && !File.Exists(log); i++) { Application.DoEvents(); Thread.Sleep(100); }
             Thread.Sleep(200);
-            receiver.Stop();
+            receiver.Kill();
             return log;
         }
 

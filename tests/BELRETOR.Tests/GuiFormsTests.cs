@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using BELRETOR.Forms.Data;
 using BELRETOR.TaxPayer.GUI;
 using BELRETOR.TaxPayer.ServicesHelper.UpdateServiceReference;
 using Xunit;
@@ -24,8 +25,7 @@ namespace BELRETOR.Tests
             FbDataLayer.CreateConnection(path);
             int setId;
             FbDataLayer.InsertAdminUser(out setId);
-            typeof(FbDataLayer).Assembly.GetType("BELRETOR.TaxPayer.GUI.Program").GetProperty("CurrentUser")
-                .SetValue(null, FbDataLayer.LoginToSystem("Administrator", "1"));
+            Program.CurrentUser = FbDataLayer.LoginToSystem("Administrator", "1");
         }
 
         public void Dispose()
@@ -33,10 +33,15 @@ namespace BELRETOR.Tests
             File.Delete(path);
         }
 
+        private static void Handle(Form form, string handler)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(form, new object[] { form, EventArgs.Empty });
+        }
+
         private static void ClickOk(Form form)
         {
-            form.GetType().GetMethod("buttonOk_Click", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(form, new object[] { form, EventArgs.Empty });
+            Handle(form, "buttonOk_Click");
         }
 
         private static void Type(Form form, string textBox, string text)
@@ -84,6 +89,35 @@ namespace BELRETOR.Tests
                 ClickOk(form);
                 Assert.Equal(DialogResult.OK, form.DialogResult);
                 Assert.Equal(new[] { "IRV14" }, Array.ConvertAll(form.result, row => row["TaxID"].ToString()));
+            }
+        }
+        [Fact]
+        public void ExcelSetupPutsTheTypedCellsIntoTheTemplatesExcelMap()
+        {
+            var catalog = new UpdateService.TemplateCatalog(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates.xml"));
+            FbDataLayer.MergeTemplatesNewVersion(catalog.Envelope(new[] { "TVA12" }));
+            short id = Convert.ToInt16(FbDataLayer.GetTemplates(false).Rows[0]["Id"]);
+            using (var form = new ExcelSetupForm(id))
+            {
+                Handle(form, "ExcelSetupForm_Load");
+                DataConfiguration_xl map = form.Document.DataConfig_xl;
+                var grid = (DataGridView)form.Controls["dataGridViewMap"];
+                int table = map.Fields_xl.Count;
+                grid.Rows[0].Cells[1].Value = "Sheet1";
+                grid.Rows[0].Cells[2].Value = " B2 ";
+                grid.Rows[table].Cells[1].Value = "Facturi";
+                grid.Rows[table].Cells[2].Value = "A10";
+                grid.Rows[table + 1].Cells[2].Value = "C";
+                Assert.True(grid.Rows[table + 1].Cells[1].ReadOnly);
+                ClickOk(form);
+
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Equal("TVA12", form.Document.TaxId);
+                Assert.Equal("Sheet1", map.Fields_xl[0].ExcelObject.Sheet);
+                Assert.Equal("B2", map.Fields_xl[0].ExcelObject.Cell);
+                Assert.Equal("Facturi", map.Tables_xl[0].ExcelObject.Sheet);
+                Assert.Equal("A10", map.Tables_xl[0].ExcelObject.Cell);
+                Assert.Equal("C", map.Tables_xl[0].TableFields_xl[0].ExcelObject.Cell);
             }
         }
     }
