@@ -1423,7 +1423,7 @@ namespace BELRETOR.TaxPayer.GUI
             // The document takes over the DataSet the converter filled, and then the page is
             // refreshed from it.
             doc.DocumentData = curDocXl.DocumentData;
-            doc.LoadDataToPage();
+            Invoke(new MethodInvoker(doc.LoadDataToPage));
         }
 
         /// <summary>
