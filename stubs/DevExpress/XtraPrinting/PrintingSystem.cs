@@ -23,6 +23,11 @@ namespace DevExpress.XtraPrinting
         public void Draw(Graphics graphics)
         {
             graphics.PageUnit = GraphicsUnit.Display;
+            DrawControls(graphics);
+        }
+
+        internal void DrawControls(Graphics graphics)
+        {
             foreach (Tuple<XRControl, Rectangle> item in this)
                 item.Item1.Draw(graphics, item.Item2);
         }
@@ -59,7 +64,13 @@ namespace DevExpress.XtraPrinting
         void PrintPage(object sender, PrintPageEventArgs e)
         {
             if (pageIndex < Pages.Count)
-                Pages[pageIndex].Draw(e.Graphics);
+            {
+                // Mono's printer graphics size and place text in Display units as if they were points;
+                // points scaled to 1/100 inch lay the page out as the screen shows it.
+                e.Graphics.PageUnit = GraphicsUnit.Point;
+                e.Graphics.ScaleTransform(0.72f, 0.72f);
+                Pages[pageIndex].DrawControls(e.Graphics);
+            }
             pageIndex++;
             e.HasMorePages = pageIndex < Pages.Count;
         }

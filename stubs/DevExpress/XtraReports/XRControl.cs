@@ -40,12 +40,10 @@ namespace DevExpress.XtraReports.UI
     public class XRLabel : XRControl
     {
         static readonly Font DefaultFont = new Font("Times New Roman", 9.75f);
-        // Mono's printer graphics drop a line laid out in a rectangle unless clipping is off.
-        static readonly StringFormat Layout = new StringFormat(StringFormatFlags.NoClip);
 
         public override void Draw(Graphics graphics, Rectangle bounds)
         {
-            graphics.DrawString(Text, DefaultFont, Brushes.Black, bounds, Layout);
+            graphics.DrawString(Text, DefaultFont, Brushes.Black, bounds);
         }
     }
 
