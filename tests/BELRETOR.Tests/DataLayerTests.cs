@@ -23,11 +23,8 @@ namespace BELRETOR.Tests
 
         public DataLayerTests()
         {
-            new DbMaster().CreateDataBase(path);
-            FbDataLayer.CreateConnection(path);
-            FbDataLayer.InsertAdminUser(out setId);
-            admin = FbDataLayer.LoginToSystem("Administrator", "1");
-            LogIn(admin);
+            setId = TestSupport.CreateDatabase(path);
+            admin = Program.CurrentUser;
         }
 
         public void Dispose()

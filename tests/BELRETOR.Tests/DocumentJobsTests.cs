@@ -1,56 +1,40 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using BELRETOR.Forms;
 using BELRETOR.Forms.Data;
-using BELRETOR.Forms.Localization;
-using BELRETOR.Resources;
 using BELRETOR.TaxPayer.GUI;
 using DevExpress.XtraBars;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraTab;
 using DevExpress.XtraTab.ViewInfo;
-using UpdateService;
 using Xunit;
+using static BELRETOR.Tests.TestSupport;
 
 namespace BELRETOR.Tests
 {
     /// <summary>
     /// The document jobs run through the main window's handlers, on a fresh database holding the
     /// update-service stand-in's templates, as the administrator with the IDNO constant filled in.
-    /// Modal windows the handlers open are answered by <see cref="Answering"/>.
+    /// Modal windows the handlers open are answered by TestSupport.Answering.
     /// </summary>
     [Collection("Database")]
     public class DocumentJobsTests : IDisposable
     {
         private const string Idno = "1003600012345";
-        private static readonly Lazy<TemplateCatalog> catalog = new Lazy<TemplateCatalog>(() =>
-            new TemplateCatalog(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates.xml")));
         private readonly string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".SDF");
         private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         private readonly MainForm main;
 
         public DocumentJobsTests()
         {
-            Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
             Directory.CreateDirectory(folder);
-            new DbMaster().CreateDataBase(path);
-            FbDataLayer.CreateConnection(path);
-            int setId;
-            FbDataLayer.InsertAdminUser(out setId);
-            Program.CurrentUser = FbDataLayer.LoginToSystem("Administrator", "1");
-            Program.Messages = new LocalizationHelper("ro");
-            Updater.UploadTemplatesList(catalog.Value.Envelope(new[] { "TVA12", "IRV14" }));
-            ResourceAccess.UploadResources(ResourceAccess.Path);
+            int setId = CreateDatabase(path);
+            main = OpenMainForm("TVA12", "IRV14");
             FbDataLayer.InsertConstant("Codul fiscal", "IDNO", Idno, (short)FieldType.Text, null, setId);
-            typeof(Program).GetField("pMainForm", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            main = Program.MainForm;
-            main.InitializeTemplateList();
         }
 
         public void Dispose()
@@ -60,70 +44,6 @@ namespace BELRETOR.Tests
             Directory.Delete(folder, true);
         }
 
-        private static T Get<T>(object target, string field)
-        {
-            return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-        }
-
-        /// <summary>Calls the handler as its event does; an ItemClick handler gets the item named by args.</summary>
-        private static void Click(object target, string handler, object args = null)
-        {
-            MethodInfo method = target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
-            if (method.GetParameters()[1].ParameterType == typeof(ItemClickEventArgs))
-                args = new ItemClickEventArgs(args as BarItem, null);
-            try
-            {
-                method.Invoke(target, new[] { target, args ?? EventArgs.Empty });
-            }
-            catch (TargetInvocationException ex)
-            {
-                throw ex.InnerException;
-            }
-        }
-
-        /// <summary>
-        /// Runs action and answers the modal windows it opens, in turn: a path is typed into a file dialog
-        /// and confirmed, a DialogResult closes the window with it. Gives back the texts each window showed.
-        /// </summary>
-        private static List<string> Answering(Action action, params object[] replies)
-        {
-            var shown = new List<string>();
-            var queue = new Queue<object>(replies);
-            using (var timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
-                    if (modal == null || queue.Count == 0) return;
-                    shown.Add(string.Join("|", All(modal).Select(c => c.Text)));
-                    object reply = queue.Dequeue();
-                    if (reply is string)
-                    {
-                        All(modal).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = (string)reply;
-                        All(modal).OfType<Button>().First(b => b.Text.Contains("Open") || b.Text.Contains("Save")).PerformClick();
-                    }
-                    else
-                        modal.DialogResult = (DialogResult)reply;
-                };
-                timer.Start();
-                action();
-            }
-            Assert.Empty(queue);
-            return shown;
-        }
-
-        private static IEnumerable<Control> All(Control parent)
-        {
-            return new[] { parent }.Concat(parent.Controls.Cast<Control>().SelectMany(All));
-        }
-
-        private static void Pump(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.ElapsedMilliseconds < 10000)
-                Application.DoEvents();
-        }
-
         private XtraTabControl Tabs => Get<XtraTabControl>(main, "tabcMain");
 
         private Dictionary<string, object> Tab => (Dictionary<string, object>)Tabs.SelectedTabPage.Tag;
@@ -131,15 +51,6 @@ namespace BELRETOR.Tests
         private GuiDocument Doc => (GuiDocument)Tab["Document"];
 
         private WorkSheet Sheet => Tabs.SelectedTabPage.Controls.OfType<WorkSheet>().Single();
-
-        /// <summary>Formulare > ... > the template's item.</summary>
-        private void NewDocument(string taxId)
-        {
-            BarSubItem menu = Get<BarSubItem>(main, "mDocTemplates");
-            Func<BarSubItem, IEnumerable<BarItem>> items = null;
-            items = sub => sub.ItemLinks.SelectMany(l => l.Item is BarSubItem ? items((BarSubItem)l.Item) : new[] { l.Item });
-            Click(main, "item_ItemClick", items(menu).Single(i => i.Caption.StartsWith(taxId)));
-        }
 
         /// <summary>Types into the page, as Load XML writes the data into it.</summary>
         private void Fill(string period, int invoices = 1)
@@ -161,7 +72,7 @@ namespace BELRETOR.Tests
         [Fact]
         public void NewDocumentFromTheMenuShowsTheFormWithTheConstants()
         {
-            NewDocument("TVA12");
+            NewDocument(main, "TVA12");
 
             Assert.Equal("TVA12 (v2) - Declaraţia privind TVA", Tabs.SelectedTabPage.Tooltip);
             Assert.EndsWith("...", Tabs.SelectedTabPage.Text);
@@ -172,7 +83,7 @@ namespace BELRETOR.Tests
         [Fact]
         public void SaveStoresTheDocumentOnceAndClosingAsksToSave()
         {
-            NewDocument("TVA12");
+            NewDocument(main, "TVA12");
             Fill("2024-03-01");
             BarStaticItem status = Get<BarStaticItem>(main, "barStaticItemProcess");
 
@@ -195,7 +106,7 @@ namespace BELRETOR.Tests
         [Fact]
         public void ValidateTellsWhenThePageValidatePasses()
         {
-            NewDocument("TVA12");
+            NewDocument(main, "TVA12");
             Assert.Empty(Answering(() => Click(main, "barButtonItemValidate_ItemClick")));
 
             Fill("2024-03-01");
@@ -206,7 +117,7 @@ namespace BELRETOR.Tests
         [Fact]
         public void CopyOpensTheDataInANewTabSavedAsANewDocument()
         {
-            NewDocument("TVA12");
+            NewDocument(main, "TVA12");
             Fill("2024-03-01");
             Click(main, "barButtonItem3_ItemClick_1");
 
@@ -223,14 +134,14 @@ namespace BELRETOR.Tests
         {
             string data = Path.Combine(folder, "data.xml"), schema = Path.Combine(folder, "schema.xml");
             File.WriteAllText(Path.Combine(folder, "other.xml"), "<Other><Fields><Name>x</Name></Fields></Other>");
-            NewDocument("TVA12");
+            NewDocument(main, "TVA12");
             Fill("2024-03-01", 2);
             Answering(() => Click(main, "btnSaveData_ItemClick"), data);
             Answering(() => Click(main, "btnSaveSchema_ItemClick"), schema);
             Assert.Contains("<InvNo>F-1</InvNo>", File.ReadAllText(data));
             Assert.Contains("name=\"Invoices\"", File.ReadAllText(schema));
 
-            NewDocument("TVA12");
+            NewDocument(main, "TVA12");
             Answering(() => Click(main, "btnLoadData_ItemClick"), data);
             Assert.Equal(new DateTime(2024, 3, 1), Page()["Period"]);
             Assert.Equal(2, Doc.DocumentData.Tables["Invoices"].Rows.Count);
@@ -242,7 +153,7 @@ namespace BELRETOR.Tests
         [Fact]
         public void PrintPreviewSavesAsCompleteAndShowsNumberedBarcodes()
         {
-            NewDocument("TVA12");
+            NewDocument(main, "TVA12");
             Fill("2024-03-01", 150);
 
             Click(main, "btnPrintPreviewMode_ItemClick");
@@ -261,7 +172,7 @@ namespace BELRETOR.Tests
         [Fact]
         public void DocumentsTabListsSearchesOpensAndDeletes()
         {
-            NewDocument("TVA12");
+            NewDocument(main, "TVA12");
             Fill("2024-03-01");
             Click(main, "barButtonItem3_ItemClick_1");
 

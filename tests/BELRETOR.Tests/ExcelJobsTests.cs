@@ -1,22 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using BELRETOR.Forms;
 using BELRETOR.Forms.Data;
-using BELRETOR.Forms.Localization;
-using BELRETOR.Resources;
 using BELRETOR.TaxPayer.GUI;
 using BELRETOR.TaxPayer.GUI.AppSettingInfo;
-using DevExpress.XtraBars;
 using DevExpress.XtraTab;
-using UpdateService;
 using Xunit;
+using static BELRETOR.Tests.TestSupport;
 
 namespace BELRETOR.Tests
 {
@@ -33,21 +28,11 @@ namespace BELRETOR.Tests
 
         public ExcelJobsTests()
         {
-            Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
-            new DbMaster().CreateDataBase(path);
-            FbDataLayer.CreateConnection(path);
-            int setId;
-            FbDataLayer.InsertAdminUser(out setId);
-            Program.CurrentUser = FbDataLayer.LoginToSystem("Administrator", "1");
-            Program.Messages = new LocalizationHelper("ro");
-            Updater.UploadTemplatesList(new TemplateCatalog(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates.xml")).Envelope(new[] { "TVA12" }));
-            ResourceAccess.UploadResources(ResourceAccess.Path);
+            CreateDatabase(path);
+            main = OpenMainForm("TVA12");
             AppSettingsManager.Instance.DefaultExcelConfigPath = folder;
-            typeof(Program).GetField("pMainForm", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            main = Program.MainForm;
-            main.InitializeTemplateList();
             Assert.NotEqual(IntPtr.Zero, main.Handle);
-            NewDocument();
+            NewDocument(main, "TVA12");
         }
 
         public void Dispose()
@@ -57,56 +42,14 @@ namespace BELRETOR.Tests
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
-        private T Get<T>(string field)
-        {
-            return (T)main.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
-        }
-
-        private void Click(string handler, BarItem item = null)
-        {
-            main.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, new ItemClickEventArgs(item, null) });
-        }
-
-        /// <summary>Formulare > Impozite > Impozite indirecte > TVA12.</summary>
-        private void NewDocument()
-        {
-            BarItem item = Get<BarSubItem>("mDocTemplates");
-            while (item is BarSubItem) item = ((BarSubItem)item).ItemLinks[0].Item;
-            Click("item_ItemClick", item);
-        }
-
-        private static void Pump(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.ElapsedMilliseconds < 20000)
-                Application.DoEvents();
-        }
-
-        private Dictionary<string, object> Tab => (Dictionary<string, object>)Get<XtraTabControl>("tabcMain").SelectedTabPage.Tag;
-
-        /// <summary>Runs the handler and gives each modal window it opens, in turn, to the next answer.</summary>
-        private void Answering(string handler, params Action<Form>[] answers)
-        {
-            var queue = new Queue<Action<Form>>(answers);
-            using (var timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
-                    if (modal != null && queue.Count > 0) queue.Dequeue()(modal);
-                };
-                timer.Start();
-                Click(handler);
-            }
-            Assert.Empty(queue);
-        }
+        private Dictionary<string, object> Tab => (Dictionary<string, object>)Get<XtraTabControl>(main, "tabcMain").SelectedTabPage.Tag;
 
         private static DataGridView Grid(Form form) => (DataGridView)form.Controls["dataGridViewMap"];
 
         /// <summary>Excel > Setup: fields IDNO..Taxable on B1..B4 of "Data", VatPayer on B5 of the first sheet, invoices from A10 (number A, amount C).</summary>
         private void SetUpMap()
         {
-            Answering("bBtnExcelSetup_ItemClick", form =>
+            Answering(() => Click(main, "bBtnExcelSetup_ItemClick"), form =>
             {
                 DataGridView grid = Grid(form);
                 for (int i = 0; i < 4; i++)
@@ -135,10 +78,10 @@ namespace BELRETOR.Tests
             Assert.Equal("Data:A10", map.Tables_xl[0].ExcelObject.Sheet + ":" + map.Tables_xl[0].ExcelObject.Cell);
             Assert.Equal(new[] { "A", "", "C", "" }, map.Tables_xl[0].TableFields_xl.Select(f => f.ExcelObject.Cell));
 
-            NewDocument();
+            NewDocument(main, "TVA12");
             Assert.False(Tab.ContainsKey("CurrentDocXl"));
             string[] shown = null;
-            Answering("bBtnExcelSetup_ItemClick", form =>
+            Answering(() => Click(main, "bBtnExcelSetup_ItemClick"), form =>
             {
                 shown = Grid(form).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value + ":" + r.Cells[2].Value).ToArray();
                 form.DialogResult = DialogResult.Cancel;
@@ -151,7 +94,7 @@ namespace BELRETOR.Tests
         public void ExcelImportNeedsAMapThenFillsThePageThroughTheWorkerForSaving()
         {
             string title = null;
-            Answering("bBtnExcelLoad_ItemClick", form => { title = form.Text; form.DialogResult = DialogResult.OK; });
+            Answering(() => Click(main, "bBtnExcelLoad_ItemClick"), form => { title = form.Text; form.DialogResult = DialogResult.OK; });
             Assert.Equal(Program.Messages["NoExcelCfgTtl"], title);
 
             SetUpMap();
@@ -162,12 +105,7 @@ namespace BELRETOR.Tests
             });
             try
             {
-                Answering("bBtnExcelLoad_ItemClick", form =>
-                {
-                    IEnumerable<Control> all = form.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>()));
-                    all.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = workbook;
-                    all.OfType<Button>().First(b => b.Text.Contains("Open")).PerformClick();
-                });
+                Answering(() => Click(main, "bBtnExcelLoad_ItemClick"), workbook);
                 Assert.Single(Application.OpenForms.OfType<ProcessBar>());
                 Pump(() => !Application.OpenForms.OfType<ProcessBar>().Any());
             }
@@ -177,9 +115,7 @@ namespace BELRETOR.Tests
             }
 
             GuiDocument doc = (GuiDocument)Tab["Document"];
-            Func<Control, IEnumerable<Control>> all = null;
-            all = c => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(all));
-            Assert.Contains(all(doc.Browser).OfType<TextBox>(), box => box.Text == "1003600012345" && !box.InvokeRequired);
+            Assert.Contains(All(doc.Browser).OfType<TextBox>(), box => box.Text == "1003600012345" && !box.InvokeRequired);
             doc.SaveDataFromPage(false);
             DataRow master = doc.DocumentData.Tables["Fields"].Rows[0];
             Assert.Equal(new object[] { "1003600012345", new DateTime(2024, 3, 31), "0100", 12345.5, true },
@@ -187,7 +123,7 @@ namespace BELRETOR.Tests
             Assert.Equal(new object[] { "F-1", 100.25, "F-2", 7d },
                 doc.DocumentData.Tables["Invoices"].Rows.Cast<DataRow>().SelectMany(r => new[] { r["InvNo"], r["InvAmount"] }));
 
-            Click("barButtonItem3_ItemClick_1");
+            Click(main, "barButtonItem3_ItemClick_1");
             Pump(() => FbDataLayer.GetDocuments(false, null, 0, 100).Rows.Count > 0);
             DataRow saved = FbDataLayer.GetDocuments(false, null, 0, 100).Rows.Cast<DataRow>().Single();
             Assert.Equal(new object[] { "1003600012345", "31.03.2024" }, new[] { saved["IDNO"], saved["Period"] });

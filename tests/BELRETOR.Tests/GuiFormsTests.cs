@@ -1,12 +1,12 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using BELRETOR.Forms.Data;
 using BELRETOR.TaxPayer.GUI;
 using BELRETOR.TaxPayer.ServicesHelper.UpdateServiceReference;
 using Xunit;
+using static BELRETOR.Tests.TestSupport;
 
 namespace BELRETOR.Tests
 {
@@ -21,11 +21,7 @@ namespace BELRETOR.Tests
 
         public GuiFormsTests()
         {
-            new DbMaster().CreateDataBase(path);
-            FbDataLayer.CreateConnection(path);
-            int setId;
-            FbDataLayer.InsertAdminUser(out setId);
-            Program.CurrentUser = FbDataLayer.LoginToSystem("Administrator", "1");
+            CreateDatabase(path);
         }
 
         public void Dispose()
@@ -33,15 +29,9 @@ namespace BELRETOR.Tests
             File.Delete(path);
         }
 
-        private static void Handle(Form form, string handler)
-        {
-            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(form, new object[] { form, EventArgs.Empty });
-        }
-
         private static void ClickOk(Form form)
         {
-            Handle(form, "buttonOk_Click");
+            Click(form, "buttonOk_Click");
         }
 
         private static void Type(Form form, string textBox, string text)
@@ -94,12 +84,11 @@ namespace BELRETOR.Tests
         [Fact]
         public void ExcelSetupPutsTheTypedCellsIntoTheTemplatesExcelMap()
         {
-            var catalog = new UpdateService.TemplateCatalog(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates.xml"));
-            FbDataLayer.MergeTemplatesNewVersion(catalog.Envelope(new[] { "TVA12" }));
+            FbDataLayer.MergeTemplatesNewVersion(Catalog.Envelope(new[] { "TVA12" }));
             short id = Convert.ToInt16(FbDataLayer.GetTemplates(false).Rows[0]["Id"]);
             using (var form = new ExcelSetupForm(id))
             {
-                Handle(form, "ExcelSetupForm_Load");
+                Click(form, "ExcelSetupForm_Load");
                 DataConfiguration_xl map = form.Document.DataConfig_xl;
                 var grid = (DataGridView)form.Controls["dataGridViewMap"];
                 int table = map.Fields_xl.Count;

@@ -11,11 +11,10 @@ using BELRETOR.Forms.Localization;
 using BELRETOR.TaxPayer.GUI;
 using BELRETOR.TaxPayer.GUI.AppSettingInfo;
 using BELRETOR.TaxPayer.ServicesHelper.UpdateServiceReference;
-using DevExpress.XtraBars;
 using DevExpress.XtraGrid;
 using DevExpress.XtraVerticalGrid;
-using UpdateService;
 using Xunit;
+using static BELRETOR.Tests.TestSupport;
 
 namespace BELRETOR.Tests
 {
@@ -31,10 +30,7 @@ namespace BELRETOR.Tests
 
         public SettingsJobsTests()
         {
-            new DbMaster().CreateDataBase(path);
-            FbDataLayer.CreateConnection(path);
-            FbDataLayer.InsertAdminUser(out setId);
-            Program.CurrentUser = FbDataLayer.LoginToSystem("Administrator", "1");
+            setId = CreateDatabase(path);
             Program.Messages = new LocalizationHelper("ro");
             LocalizationHelper.CurrentLocalizationHelper = Program.Messages;
         }
@@ -42,44 +38,6 @@ namespace BELRETOR.Tests
         public void Dispose()
         {
             File.Delete(path);
-        }
-
-        private static T Get<T>(object target, string field)
-        {
-            return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-        }
-
-        private static void Click(object target, string handler)
-        {
-            MethodInfo method = target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
-            object args = method.GetParameters()[1].ParameterType == typeof(ItemClickEventArgs) ? new ItemClickEventArgs(null, null) : EventArgs.Empty;
-            method.Invoke(target, new[] { target, args });
-        }
-
-        /// <summary>Runs action; each modal window it opens gets the next reply. Gives back each window's texts.</summary>
-        private static List<string> Answering(Action action, params Action<Form>[] replies)
-        {
-            var shown = new List<string>();
-            var answered = new HashSet<Form>();
-            using (var timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !answered.Contains(f));
-                    if (modal == null || shown.Count == replies.Length) return;
-                    answered.Add(modal);
-                    shown.Add(string.Join("|", All(modal).Select(c => c.Text)));
-                    replies[shown.Count - 1](modal);
-                };
-                timer.Start();
-                action();
-            }
-            return shown;
-        }
-
-        private static IEnumerable<Control> All(Control parent)
-        {
-            return new[] { parent }.Concat(parent.Controls.Cast<Control>().SelectMany(All));
         }
 
         private static void Close(Form form)
@@ -100,7 +58,7 @@ namespace BELRETOR.Tests
         {
             Assert.Contains(Program.Messages["NotFoundAnyConstant"], Answering(() => new Setup().ConstantsForm(), Close).Single());
 
-            UploadEnvelope env = new TemplateCatalog(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates.xml")).Envelope(new[] { "TVA12", "IRV14" });
+            UploadEnvelope env = Catalog.Envelope(new[] { "TVA12", "IRV14" });
             Updater.UploadTemplatesList(env);
             ConstantInputForm.CreateDataSource(env.TemplateBlocks);
             ConstantInputForm.SaveEmptyStructure();

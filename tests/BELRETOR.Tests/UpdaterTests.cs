@@ -4,15 +4,14 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Runtime.Serialization.Formatters.Binary;
 using BELRETOR.Forms;
 using BELRETOR.TaxPayer.GUI;
 using BELRETOR.TaxPayer.GUI.AppSettingInfo;
 using BELRETOR.TaxPayer.ServicesHelper.UpdateServiceReference;
 using DevExpress.XtraEditors.Repository;
-using UpdateService;
 using Xunit;
+using static BELRETOR.Tests.TestSupport;
 
 namespace BELRETOR.Tests
 {
@@ -23,27 +22,17 @@ namespace BELRETOR.Tests
     [Collection("Database")]
     public class UpdaterTests : IDisposable
     {
-        private static readonly string Templates = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates.xml");
-        private static readonly Lazy<TemplateCatalog> catalog = new Lazy<TemplateCatalog>(() => new TemplateCatalog(Templates));
         private readonly string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".SDF");
         private readonly int setId;
 
         public UpdaterTests()
         {
-            new DbMaster().CreateDataBase(path);
-            FbDataLayer.CreateConnection(path);
-            FbDataLayer.InsertAdminUser(out setId);
-            Program.CurrentUser = FbDataLayer.LoginToSystem("Administrator", "1");
+            setId = CreateDatabase(path);
         }
 
         public void Dispose()
         {
             File.Delete(path);
-        }
-
-        private static TemplateCatalog Catalog
-        {
-            get { return catalog.Value; }
         }
 
         private static UploadEnvelope FirstVersion()
@@ -80,9 +69,7 @@ namespace BELRETOR.Tests
         public void UpdateFileWrittenByTheStandInIsListedAndStored()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".upd");
-            Process tool = Process.Start(new ProcessStartInfo("mono", String.Format("UpdateService.exe file \"{0}\" \"{1}\"", file, Templates))
-            { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false });
-            tool.WaitForExit();
+            StartStandIn(String.Format("UpdateService.exe file \"{0}\" \"{1}\"", file, Templates)).WaitForExit();
             UploadEnvelope env;
             using (FileStream stream = File.OpenRead(file))
                 env = (UploadEnvelope)new BinaryFormatter().Deserialize(stream);
@@ -133,14 +120,8 @@ namespace BELRETOR.Tests
         [Fact]
         public void UpdateServiceRoundTripStoresTheNewerVersion()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            // The stand-in runs as its own process, as the README starts it.
-            Process server = Process.Start(new ProcessStartInfo("mono", String.Format("UpdateService.exe serve {0} \"{1}\"", port, Templates))
-            { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardOutput = true });
-            server.StandardOutput.ReadLine();
+            int port = FreePort();
+            Process server = StartStandIn(String.Format("UpdateService.exe serve {0} \"{1}\"", port, Templates));
             string url = AppSettingsManager.Instance.UpdateServiceUrl;
             bool autoProxy = AppSettingsManager.Instance.AutoProxy;
             AppSettingsManager.Instance.UpdateServiceUrl = "http://127.0.0.1:" + port + "/UpdateService.asmx";
