@@ -2,7 +2,6 @@ namespace BELRETOR.TaxPayer.GUI
 {
     partial class ChangePassword
     {
-        private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label labelOldPassword;
         private System.Windows.Forms.Label labelNewPassword;
         private System.Windows.Forms.Label labelConfirm;
@@ -13,15 +12,6 @@ namespace BELRETOR.TaxPayer.GUI
         private System.Windows.Forms.TextBox textBoxConfirm;
         private System.Windows.Forms.Button buttonOk;
         private System.Windows.Forms.Button buttonCancel;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
 
         #region Windows Form Designer generated code
 

@@ -11,7 +11,6 @@ namespace BELRETOR.TaxPayer.GUI
         {
             Key = key;
             Value = value;
-            ClassifierId = classifierId;
         }
 
         /// <summary>
@@ -23,11 +22,6 @@ namespace BELRETOR.TaxPayer.GUI
         ///     Значение, которое сохраняется в константе.
         /// </summary>
         public string Value { get; private set; }
-
-        /// <summary>
-        ///     Идентификатор классификатора.
-        /// </summary>
-        public int ClassifierId { get; private set; }
 
         public override string ToString()
         {

@@ -2,22 +2,12 @@ namespace BELRETOR.TaxPayer.GUI
 {
     partial class ConstantsSets
     {
-        private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.ListBox listBoxSets;
         private System.Windows.Forms.Label labelName;
         private System.Windows.Forms.TextBox textBoxName;
         private System.Windows.Forms.Button buttonAdd;
         private System.Windows.Forms.Button buttonRename;
         private System.Windows.Forms.Button buttonClose;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
 
         #region Windows Form Designer generated code
 

@@ -2,7 +2,6 @@ namespace BELRETOR.TaxPayer.GUI
 {
     partial class EditUserForm
     {
-        private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label labelLogin;
         private System.Windows.Forms.Label labelSet;
         private System.Windows.Forms.TextBox textBoxLogin;
@@ -11,15 +10,6 @@ namespace BELRETOR.TaxPayer.GUI
         private System.Windows.Forms.CheckBox checkBoxCanImportExcel;
         private System.Windows.Forms.Button buttonOk;
         private System.Windows.Forms.Button buttonCancel;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
 
         #region Windows Form Designer generated code
 

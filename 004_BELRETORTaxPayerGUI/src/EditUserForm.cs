@@ -18,7 +18,6 @@ namespace BELRETOR.TaxPayer.GUI
         /// </summary>
         public List<ConstantsSet> ItemsSource
         {
-            get { return comboBoxSets.DataSource as List<ConstantsSet>; }
             set
             {
                 comboBoxSets.DataSource = value;

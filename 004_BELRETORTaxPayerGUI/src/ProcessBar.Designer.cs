@@ -2,18 +2,8 @@ namespace BELRETOR.TaxPayer.GUI
 {
     partial class ProcessBar
     {
-        private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label labelMessage;
         private System.Windows.Forms.ProgressBar progressBar;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
 
         #region Windows Form Designer generated code
 

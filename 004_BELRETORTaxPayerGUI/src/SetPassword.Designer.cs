@@ -2,7 +2,6 @@ namespace BELRETOR.TaxPayer.GUI
 {
     partial class SetPassword
     {
-        private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label labelPassword;
         private System.Windows.Forms.Label labelConfirm;
         private System.Windows.Forms.Label labelMismatch;
@@ -10,15 +9,6 @@ namespace BELRETOR.TaxPayer.GUI
         private System.Windows.Forms.TextBox textBoxConfirm;
         private System.Windows.Forms.Button buttonOk;
         private System.Windows.Forms.Button buttonCancel;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
 
         #region Windows Form Designer generated code
 

@@ -2,21 +2,11 @@ namespace BELRETOR.TaxPayer.GUI
 {
     partial class WorkSheet
     {
-        private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.WebBrowser webBrowser;
         private System.Windows.Forms.Panel panelPreview;
         private System.Windows.Forms.ToolStrip toolStripPreview;
         private System.Windows.Forms.ToolStripButton toolStripButtonPrint;
         private DevExpress.XtraPrinting.Control.PrintControl printControl;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
 
         #region Component Designer generated code
 

@@ -33,24 +33,11 @@ namespace ExceptionReceiver
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
-        public void Stop()
-        {
-            listener.Close();
-        }
-
         void Serve()
         {
             while (true)
             {
-                HttpListenerContext context;
-                try
-                {
-                    context = listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // the listener was closed
-                }
+                HttpListenerContext context = listener.GetContext();
                 string reply;
                 try
                 {

@@ -93,16 +93,11 @@ namespace Mono.WebKit
             set => throw new NotSupportedException();
         }
 
+        /// <summary>Mono's WebBrowser.DocumentText sets it on the document element: the page is replaced.</summary>
         public string OuterHTML
         {
             get => element.OuterHtml;
-            set
-            {
-                if (element == element.Owner.DocumentElement)
-                    browser.Open(value);
-                else
-                    element.OuterHtml = value;
-            }
+            set => browser.Open(value);
         }
 
         public IElement AppendChild(IElement child) => throw new NotSupportedException();

@@ -1,5 +1,5 @@
 // Stand-in for the HTML engine Mono's WebBrowser lacks here: draws the page as plain WinForms controls in
-// document order: text as labels, table cells in columns, input/select/textarea as editors bound to the DOM,
+// document order: text as labels, table cells in columns, input/select as editors bound to the DOM,
 // buttons running their onclick; hidden elements are left out.
 using System;
 using System.Collections.Generic;
@@ -16,16 +16,6 @@ namespace Mono.WebKit
     internal class PageView : Panel
     {
         private const int Gap = 4;
-
-        private static readonly HashSet<string> Blocks = new HashSet<string>
-        {
-            "div", "p", "form", "h1", "h2", "h3", "h4", "h5", "h6", "ul", "ol", "li", "fieldset", "center", "hr"
-        };
-
-        private static readonly HashSet<string> Skipped = new HashSet<string>
-        {
-            "head", "script", "style", "title", "noscript", "img"
-        };
 
         private readonly WebBrowser engine;
         private Dictionary<INode, Control> shown = new Dictionary<INode, Control>();
@@ -89,7 +79,7 @@ namespace Mono.WebKit
                     continue;
                 }
                 IElement el = node as IElement;
-                if (el == null || Skipped.Contains(el.LocalName) || Hidden(el)) continue;
+                if (el == null || el.LocalName == "script" || Hidden(el)) continue;
                 switch (el.LocalName)
                 {
                     case "br":
@@ -105,17 +95,8 @@ namespace Mono.WebKit
                     case "select":
                         flow.Put(SelectList((IHtmlSelectElement)el), 0);
                         continue;
-                    case "textarea":
-                        flow.Put(TextArea((IHtmlTextAreaElement)el), 0);
-                        continue;
-                    case "button":
-                        flow.Put(PushButton(el, Regex.Replace(el.TextContent, @"\s+", " ").Trim()), 0);
-                        continue;
                 }
-                bool block = Blocks.Contains(el.LocalName);
-                if (block) flow.NewLine();
                 Walk(el, flow);
-                if (block) flow.NewLine();
             }
         }
 
@@ -126,11 +107,10 @@ namespace Mono.WebKit
             List<int> widths = new List<int>();
             foreach (IHtmlTableRowElement row in table.Rows)
             {
-                if (Hidden(row) || (row.ParentElement != table && Hidden(row.ParentElement))) continue;
+                if (Hidden(row)) continue;
                 List<Flow> cells = new List<Flow>();
                 foreach (IHtmlTableCellElement cell in row.Cells)
                 {
-                    if (Hidden(cell)) continue;
                     Flow content = new Flow(0);
                     Walk(cell, content);
                     content.NewLine();
@@ -174,53 +154,37 @@ namespace Mono.WebKit
                         return created;
                     });
                     box.Checked = input.IsChecked;
-                    box.Enabled = !input.IsDisabled;
                     box.Size = box.PreferredSize;
                     flow.Put(box, 0);
                     return;
                 case "button":
-                case "submit":
-                case "reset":
                     flow.Put(PushButton(input, input.Value), 0);
                     return;
             }
-            TextBox text = Get(input, () => Editor(input, false));
+            TextBox text = Get(input, () => Editor(input));
             if (text.Text != input.Value) text.Text = input.Value;
             text.ReadOnly = input.IsReadOnly;
-            text.Enabled = !input.IsDisabled;
             text.MaxLength = input.MaxLength > 0 ? input.MaxLength : 32767;
             text.TextAlign = Css(input, "text-align") == "right" ? HorizontalAlignment.Right : HorizontalAlignment.Left;
             flow.Put(text, 0);
         }
 
-        private TextBox TextArea(IHtmlTextAreaElement area)
-        {
-            TextBox text = Get(area, () => Editor(area, true));
-            if (text.Text != area.Value) text.Text = area.Value;
-            text.ReadOnly = area.IsReadOnly;
-            text.Enabled = !area.IsDisabled;
-            return text;
-        }
-
         /// <summary>A text box writing what is typed to the element's value; leaving it after a change fires onchange.</summary>
-        private TextBox Editor(IElement element, bool multiline)
+        private TextBox Editor(IHtmlInputElement input)
         {
-            TextBox text = new TextBox { Multiline = multiline, Width = 180, Height = multiline ? 60 : 20 };
+            TextBox text = new TextBox { Width = 180, Height = 20 };
             bool changed = false;
             text.TextChanged += (s, e) =>
             {
                 if (updating) return;
-                if (element is IHtmlTextAreaElement)
-                    ((IHtmlTextAreaElement)element).Value = text.Text;
-                else
-                    ((IHtmlInputElement)element).Value = text.Text;
+                input.Value = text.Text;
                 changed = true;
             };
             text.Leave += (s, e) =>
             {
                 if (!changed) return;
                 changed = false;
-                Raise(element, "change");
+                Raise(input, "change");
             };
             return text;
         }
@@ -247,7 +211,6 @@ namespace Mono.WebKit
                 list.Width = Math.Max(80, widest + 30);
             }
             list.SelectedIndex = select.SelectedIndex;
-            list.Enabled = !select.IsDisabled;
             return list;
         }
 
@@ -296,7 +259,7 @@ namespace Mono.WebKit
 
         private static bool Hidden(IElement el)
         {
-            return el.HasAttribute("hidden") || Css(el, "display") == "none";
+            return Css(el, "display") == "none";
         }
 
         /// <summary>The value of a declaration in the element's style attribute, in lower case; empty when absent.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the PSTaskDialog library's emulated task dialog form: main instruction, content,
-// command buttons, standard buttons, expandable details and footer, laid out top to bottom.
+// command buttons, standard buttons and expandable details, laid out top to bottom.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -15,13 +15,12 @@ namespace PSTaskDialog
         readonly List<Control> textRows = new List<Control>();
         readonly Panel buttonRow = new Panel();
         readonly TextBox details;
-        readonly Control footer;
         bool expanded;
 
         public int CommandIndex { get; private set; } = -1;
 
-        public TaskDialogForm(string title, string mainInstruction, string content, string expandedInfo, string footerText,
-            string commandButtons, DialogResult[] buttons, eSysIcons mainIcon, eSysIcons footerIcon, int width)
+        public TaskDialogForm(string title, string mainInstruction, string content, string expandedInfo,
+            string commandButtons, DialogResult[] buttons, eSysIcons mainIcon, int width)
         {
             Text = title;
             FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -62,7 +61,7 @@ namespace PSTaskDialog
                 buttonRow.Controls.Add(button);
                 if (i == 0)
                     AcceptButton = button;
-                if (buttons[i] == DialogResult.Cancel || buttons[i] == DialogResult.No && CancelButton == null)
+                if (buttons[i] == DialogResult.Cancel)
                     CancelButton = button;
             }
             if (!string.IsNullOrEmpty(expandedInfo))
@@ -74,17 +73,6 @@ namespace PSTaskDialog
                 Controls.Add(details);
             }
             Controls.Add(buttonRow);
-
-            if (!string.IsNullOrEmpty(footerText))
-            {
-                footer = new Panel { Width = width, BackColor = SystemColors.ControlLight };
-                Label label = NewLabel(footerText, Font, 2 * Pad + 16, width - 3 * Pad - 16);
-                label.Top = Pad / 2;
-                footer.Height = Math.Max(label.Height, 16) + Pad;
-                footer.Controls.Add(new PictureBox { Image = new Bitmap(IconOf(footerIcon).ToBitmap(), 16, 16), Bounds = new Rectangle(Pad, Pad / 2, 16, 16) });
-                footer.Controls.Add(label);
-                Controls.Add(footer);
-            }
             Arrange();
         }
 
@@ -107,11 +95,6 @@ namespace PSTaskDialog
                     details.Top = y;
                     y = details.Bottom + Pad;
                 }
-            }
-            if (footer != null)
-            {
-                footer.Top = y;
-                y = footer.Bottom;
             }
             ClientSize = new Size(ClientSize.Width, y);
         }

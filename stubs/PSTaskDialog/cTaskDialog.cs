@@ -7,9 +7,6 @@ namespace PSTaskDialog
 {
     public enum eTaskDialogButtons
     {
-        YesNo,
-        YesNoCancel,
-        OKCancel,
         OK
     }
 
@@ -36,8 +33,9 @@ namespace PSTaskDialog
 
         public static DialogResult ShowTaskDialogBox(string Title, string MainInstruction, string Content, string ExpandedInfo, string Footer, string VerificationText, string RadioButtons, string CommandButtons, eTaskDialogButtons Buttons, eSysIcons MainIcon, eSysIcons FooterIcon)
         {
-            // Verification check box and radio buttons are not shown: no caller reads their state.
-            using (TaskDialogForm form = new TaskDialogForm(Title, MainInstruction, Content, ExpandedInfo, Footer, CommandButtons, ButtonsOf(Buttons), MainIcon, FooterIcon, EmulatedFormWidth))
+            // Verification check box and radio buttons are not shown: no caller reads their state; callers pass
+            // only the OK button and no footer text.
+            using (TaskDialogForm form = new TaskDialogForm(Title, MainInstruction, Content, ExpandedInfo, CommandButtons, new[] { DialogResult.OK }, MainIcon, EmulatedFormWidth))
             {
                 return Show(form, MainIcon);
             }
@@ -52,7 +50,7 @@ namespace PSTaskDialog
         public static int ShowCommandBox(string Title, string MainInstruction, string Content, string ExpandedInfo, string Footer, string VerificationText, string CommandButtons, bool ShowCancelButton, eSysIcons MainIcon, eSysIcons FooterIcon)
         {
             DialogResult[] buttons = ShowCancelButton ? new[] { DialogResult.Cancel } : new DialogResult[0];
-            using (TaskDialogForm form = new TaskDialogForm(Title, MainInstruction, Content, ExpandedInfo, Footer, CommandButtons, buttons, MainIcon, FooterIcon, EmulatedFormWidth))
+            using (TaskDialogForm form = new TaskDialogForm(Title, MainInstruction, Content, ExpandedInfo, CommandButtons, buttons, MainIcon, EmulatedFormWidth))
             {
                 Show(form, MainIcon);
                 return form.CommandIndex;
@@ -64,17 +62,6 @@ namespace PSTaskDialog
             if (PlaySystemSounds)
                 (mainIcon == eSysIcons.Error ? SystemSounds.Hand : mainIcon == eSysIcons.Question ? SystemSounds.Question : SystemSounds.Asterisk).Play();
             return form.ShowDialog();
-        }
-
-        static DialogResult[] ButtonsOf(eTaskDialogButtons buttons)
-        {
-            switch (buttons)
-            {
-                case eTaskDialogButtons.YesNo: return new[] { DialogResult.Yes, DialogResult.No };
-                case eTaskDialogButtons.YesNoCancel: return new[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel };
-                case eTaskDialogButtons.OKCancel: return new[] { DialogResult.OK, DialogResult.Cancel };
-                default: return new[] { DialogResult.OK };
-            }
         }
     }
 }

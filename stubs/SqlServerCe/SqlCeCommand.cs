@@ -32,7 +32,6 @@ namespace System.Data.SqlServerCe
         internal SqlCeCommand(SqlCeConnection connection)
         {
             inner = connection.Inner.CreateCommand();
-            CommandType = CommandType.Text;
         }
 
         public string CommandText { get; set; }

@@ -12,9 +12,9 @@ namespace System.Data.SqlServerCe
             Value = value;
         }
 
-        public string ParameterName { get; set; }
+        public string ParameterName { get; }
 
-        public object Value { get; set; }
+        public object Value { get; }
     }
 
     public sealed class SqlCeParameterCollection : Collection<SqlCeParameter>

@@ -1,8 +1,6 @@
 // Stand-in for the tax authority's SOAP update service: answers GetActiveTemplatesList and
 // UploadActiveTemplates as an ASMX service does (SOAP 1.1, document/literal wrapped, XmlSerializer).
 using System;
-using System.IO;
-using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Xml;
@@ -35,7 +33,7 @@ namespace UpdateService
             listener.Start();
             new Thread(() =>
             {
-                while (listener.IsListening)
+                while (true)
                 {
                     try
                     {
@@ -43,16 +41,10 @@ namespace UpdateService
                     }
                     catch (Exception ex)
                     {
-                        if (listener.IsListening)
-                            Console.Error.WriteLine(ex.Message);
+                        Console.Error.WriteLine(ex.Message);
                     }
                 }
             }) { IsBackground = true }.Start();
-        }
-
-        public void Stop()
-        {
-            listener.Close();
         }
 
         private void Answer(HttpListenerContext context)

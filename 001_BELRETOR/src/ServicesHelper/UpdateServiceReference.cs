@@ -11,11 +11,6 @@ namespace BELRETOR.TaxPayer.ServicesHelper.UpdateServiceReference
     [WebServiceBinding(Name = "UpdateServiceSoap", Namespace = "http://tempuri.org/")]
     public class UpdateService : SoapHttpClientProtocol
     {
-        public UpdateService()
-        {
-            this.Url = "https://update-service.example/TaxPayerServices/UpdateService.asmx";
-        }
-
         [SoapDocumentMethod("http://tempuri.org/GetActiveTemplatesList", RequestNamespace = "http://tempuri.org/", ResponseNamespace = "http://tempuri.org/", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public TemplateHeader[] GetActiveTemplatesList()
         {

@@ -16,9 +16,6 @@ namespace BELRETOR.Forms.Configuration
     {
         public ConfigurationChangePropertyAttribute(ConfigurationChangeAction action)
         {
-            Action = action;
         }
-
-        public ConfigurationChangeAction Action { get; private set; }
     }
 }

@@ -4,13 +4,13 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public enum DefaultBoolean { Default, True, False }
+    public enum DefaultBoolean { Default, True }
 
     public enum FormatType { None, Numeric }
 
-    public enum HorzAlignment { Default, Near, Center, Far }
+    public enum HorzAlignment { Default, Near, Center }
 
-    public enum WordWrap { Default, Wrap, NoWrap }
+    public enum WordWrap { Default, NoWrap }
 
     public class FormatInfo
     {
@@ -32,14 +32,8 @@ namespace DevExpress.Utils
     /// <summary>Colours, font and text options of one element of a control.</summary>
     public class AppearanceObject
     {
-        Font font;
-
         public Color ForeColor { get; set; }
-        public Font Font
-        {
-            get { return font ?? Control.DefaultFont; }
-            set { font = value; }
-        }
+        public Font Font => Control.DefaultFont;
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public TextOptions TextOptions { get; } = new TextOptions();
     }

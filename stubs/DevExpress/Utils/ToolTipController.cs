@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public enum ToolTipType { Default, Standard, SuperTip }
+    public enum ToolTipType { Default, SuperTip }
 
     /// <summary>Rich tool tip content the designer assigns; the forms leave it empty.</summary>
     public class SuperToolTip
@@ -17,7 +17,7 @@ namespace DevExpress.Utils
     public class ToolTipControllerShowEventArgs : EventArgs
     {
         public string ToolTip { get; set; }
-        public bool Show { get; set; } = true;
+        public bool Show { get; set; }
     }
 
     public delegate void ToolTipControllerBeforeShowEventHandler(object sender, ToolTipControllerShowEventArgs e);
@@ -28,16 +28,10 @@ namespace DevExpress.Utils
         readonly ToolTip tip = new ToolTip();
         IWin32Window shownOn;
 
-        public ToolTipController()
-        {
-        }
-
         public ToolTipController(IContainer container)
         {
             container.Add(this);
         }
-
-        public static ToolTipController DefaultController { get; } = new ToolTipController();
 
         public bool Rounded { get; set; }
         public ToolTipType ToolTipType { get; set; }

@@ -14,16 +14,13 @@ namespace DevExpress.XtraBars
 
     public enum BarButtonStyle { Default, Check, DropDown }
 
-    public enum BarStaticItemSize { None, Content, Spring }
+    public enum BarStaticItemSize { None, Spring }
 
     public class BarShortcut
     {
         public BarShortcut(Keys key)
         {
-            Key = key;
         }
-
-        public Keys Key { get; }
     }
 
     public class ItemClickEventArgs : EventArgs
@@ -177,7 +174,7 @@ namespace DevExpress.XtraBars
         }
 
         public bool ActAsDropDown { get; set; }
-        public bool DropDownEnabled { get; set; } = true;
+        public bool DropDownEnabled { get; set; }
         public BarButtonStyle ButtonStyle { get; set; }
         public PopupMenu DropDownControl { get; set; }
 
@@ -289,8 +286,7 @@ namespace DevExpress.XtraBars
         {
             base.UpdateView(view);
             ((ToolStripStatusLabel)view).Spring = AutoSize == BarStaticItemSize.Spring;
-            view.TextAlign = TextAlignment == StringAlignment.Near ? ContentAlignment.MiddleLeft
-                : TextAlignment == StringAlignment.Far ? ContentAlignment.MiddleRight : ContentAlignment.MiddleCenter;
+            view.TextAlign = TextAlignment == StringAlignment.Near ? ContentAlignment.MiddleLeft : ContentAlignment.MiddleCenter;
         }
     }
 
@@ -298,10 +294,6 @@ namespace DevExpress.XtraBars
     public class PopupMenu : Component, ISupportInitialize
     {
         ContextMenuStrip menu;
-
-        public PopupMenu()
-        {
-        }
 
         public PopupMenu(IContainer container)
         {

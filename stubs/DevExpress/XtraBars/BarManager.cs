@@ -8,7 +8,7 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraBars
 {
-    public enum BarDockStyle { None, Left, Top, Right, Bottom }
+    public enum BarDockStyle { None, Top, Bottom }
 
     public enum BarCanDockStyle { Bottom = 8 }
 
@@ -68,14 +68,12 @@ namespace DevExpress.XtraBars
 
     public class HighlightedLinkChangedEventArgs : System.EventArgs
     {
-        public HighlightedLinkChangedEventArgs(BarItemLink link, BarItemLink prevLink)
+        public HighlightedLinkChangedEventArgs(BarItemLink link)
         {
             Link = link;
-            PrevLink = prevLink;
         }
 
         public BarItemLink Link { get; }
-        public BarItemLink PrevLink { get; }
     }
 
     public delegate void HighlightedLinkChangedEventHandler(object sender, HighlightedLinkChangedEventArgs e);
@@ -88,10 +86,6 @@ namespace DevExpress.XtraBars
     {
         static readonly DockStyle[] Sides = { DockStyle.Top, DockStyle.Bottom, DockStyle.Left, DockStyle.Right };
         BarItemLink highlighted;
-
-        public BarManager()
-        {
-        }
 
         public BarManager(IContainer container)
         {
@@ -119,7 +113,7 @@ namespace DevExpress.XtraBars
 
         public ToolTipController GetToolTipController()
         {
-            return ToolTipController ?? ToolTipController.DefaultController;
+            return ToolTipController;
         }
 
         public void BeginInit()
@@ -140,8 +134,7 @@ namespace DevExpress.XtraBars
                 foreach (LinkPersistInfo link in bar.LinksPersistInfo)
                     AddLink(strip.Items, link, strip is MenuStrip);
                 bar.Strip = strip;
-                DockStyle side = bar.DockStyle == BarDockStyle.Bottom ? DockStyle.Bottom : bar.DockStyle == BarDockStyle.Left ? DockStyle.Left
-                    : bar.DockStyle == BarDockStyle.Right ? DockStyle.Right : DockStyle.Top;
+                DockStyle side = bar.DockStyle == BarDockStyle.Bottom ? DockStyle.Bottom : DockStyle.Top;
                 strip.Dock = side;
                 DockControls.First(d => d.Dock == side).Controls.Add(strip);
                 if (strip is MenuStrip && Form is Form form)
@@ -161,9 +154,8 @@ namespace DevExpress.XtraBars
         {
             if (link == highlighted)
                 return;
-            var e = new HighlightedLinkChangedEventArgs(link, highlighted);
             highlighted = link;
-            HighlightedLinkChanged?.Invoke(this, e);
+            HighlightedLinkChanged?.Invoke(this, new HighlightedLinkChangedEventArgs(link));
         }
     }
 }

@@ -14,7 +14,7 @@ namespace DevExpress.XtraEditors.Controls
 {
     public enum ButtonPredefines { Combo }
 
-    public enum SearchMode { OnlyInPopup, AutoComplete }
+    public enum SearchMode { AutoComplete }
 
     public enum TextEditStyles { Standard, DisableTextEditor }
 
@@ -22,10 +22,7 @@ namespace DevExpress.XtraEditors.Controls
     {
         public EditorButton(ButtonPredefines kind)
         {
-            Kind = kind;
         }
-
-        public ButtonPredefines Kind { get; }
     }
 
     /// <summary>A column of a lookup list: the FieldName value of each item is drawn Width pixels wide.</summary>
@@ -43,9 +40,9 @@ namespace DevExpress.XtraEditors.Controls
 
         public string FieldName { get; }
         public string Caption { get; set; }
-        public int Width { get; set; }
-        public bool Visible { get; set; }
-        public ColumnSortOrder SortOrder { get; set; }
+        public int Width { get; }
+        public bool Visible { get; }
+        public ColumnSortOrder SortOrder { get; }
     }
 
     public class LookUpColumnInfoCollection : Collection<LookUpColumnInfo>
@@ -100,14 +97,10 @@ namespace DevExpress.XtraEditors
             object source = p.DataSource;
             LookUpColumnInfo sortBy = p.Columns.FirstOrDefault(c => c.SortOrder != ColumnSortOrder.None);
             if (source is DataTable table && sortBy != null)
-                source = new DataView(table, "", sortBy.FieldName + (sortBy.SortOrder == ColumnSortOrder.Descending ? " DESC" : ""), DataViewRowState.CurrentRows);
-            DropDownStyle = p.TextEditStyle == TextEditStyles.DisableTextEditor ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
+                source = new DataView(table, "", sortBy.FieldName, DataViewRowState.CurrentRows);
             DropDownWidth = Math.Max(Width, p.PopupWidth);
-            if (p.SearchMode == SearchMode.AutoComplete && DropDownStyle == ComboBoxStyle.DropDown)
-            {
-                AutoCompleteMode = AutoCompleteMode.Append;
-                AutoCompleteSource = AutoCompleteSource.ListItems;
-            }
+            AutoCompleteMode = AutoCompleteMode.Append;
+            AutoCompleteSource = AutoCompleteSource.ListItems;
             DisplayMember = p.DisplayMember;
             ValueMember = p.ValueMember;
             DataSource = source;
@@ -124,7 +117,7 @@ namespace DevExpress.XtraEditors
 
         void ShowNullText()
         {
-            if (Focused || showsNullText || base.Text.Length > 0 || String.IsNullOrEmpty(Properties.NullText) || DropDownStyle != ComboBoxStyle.DropDown)
+            if (Focused || showsNullText || base.Text.Length > 0 || String.IsNullOrEmpty(Properties.NullText))
                 return;
             base.Text = Properties.NullText;
             showsNullText = true;

@@ -46,7 +46,7 @@ namespace DevExpress.XtraEditors.Repository
 
         internal override Control CreateEditor(object value, Action<object> changed)
         {
-            var box = new TextBox { Text = Convert.ToString(value), MaxLength = MaxLength > 0 ? MaxLength : 32767 };
+            var box = new TextBox { Text = Convert.ToString(value) };
             bool numeric = EditFormat.FormatType == FormatType.Numeric;
             box.TextChanged += (s, e) =>
             {

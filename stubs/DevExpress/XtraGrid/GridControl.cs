@@ -68,8 +68,7 @@ namespace DevExpress.XtraGrid
             if (e.ColumnIndex >= 0 && Columns[e.ColumnIndex] is GridColumn column && column.AppearanceCell.Options.UseTextOptions)
             {
                 HorzAlignment align = column.AppearanceCell.TextOptions.HAlignment;
-                e.CellStyle.Alignment = align == HorzAlignment.Center ? DataGridViewContentAlignment.MiddleCenter
-                    : align == HorzAlignment.Far ? DataGridViewContentAlignment.MiddleRight : DataGridViewContentAlignment.MiddleLeft;
+                e.CellStyle.Alignment = align == HorzAlignment.Center ? DataGridViewContentAlignment.MiddleCenter : DataGridViewContentAlignment.MiddleLeft;
             }
         }
 

@@ -69,14 +69,12 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
     public class GridCellInfo
     {
-        public GridCellInfo(int rowHandle, GridColumn column)
+        public GridCellInfo(int rowHandle)
         {
             RowHandle = rowHandle;
-            Column = column;
         }
 
         public int RowHandle { get; }
-        public GridColumn Column { get; }
     }
 }
 
@@ -104,7 +102,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject FocusedRow { get; } = new AppearanceObject();
     }
 
-    /// <summary>The columns of a grid; they go into the grid control once the view is attached to it.</summary>
+    /// <summary>The columns of a grid; each goes into the grid control of the (attached) view when added.</summary>
     public class GridColumnCollection : Collection<GridColumn>
     {
         readonly GridView view;
@@ -123,7 +121,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         protected override void InsertItem(int index, GridColumn item)
         {
             base.InsertItem(index, item);
-            view.GridControl?.Columns.Add(item);
+            view.GridControl.Columns.Add(item);
         }
     }
 
@@ -176,8 +174,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         protected override void Attach(GridControl grid)
         {
-            foreach (GridColumn column in Columns)
-                grid.Columns.Add(column);
             grid.DoubleClick += (s, e) => DoubleClick?.Invoke(this, e);
             grid.MouseUp += (s, e) => MouseUp?.Invoke(this, e);
         }
@@ -188,8 +184,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (CustomDrawCell == null)
                 return false;
             using (var cache = new GraphicsCache(e.Graphics))
-                CustomDrawCell(this, new RowCellCustomDrawEventArgs(cache, e.CellBounds,
-                    new GridCellInfo(e.RowIndex, GridControl.Columns[e.ColumnIndex] as GridColumn)));
+                CustomDrawCell(this, new RowCellCustomDrawEventArgs(cache, e.CellBounds, new GridCellInfo(e.RowIndex)));
             return true;
         }
     }

@@ -23,8 +23,6 @@ namespace DevExpress.XtraPrinting.Control
             {
                 printingSystem = value;
                 pages.Controls.Clear();
-                if (value == null)
-                    return;
                 foreach (Page page in value.Pages)
                 {
                     // One pixel per 1/100 inch.

@@ -59,13 +59,10 @@ namespace DevExpress.XtraReports.UI
         public XRBinding(string propertyName, object dataSource, string dataMember)
         {
             PropertyName = propertyName;
-            DataSource = dataSource;
             DataMember = dataMember;
         }
 
         public string PropertyName { get; private set; }
-
-        public object DataSource { get; private set; }
 
         public string DataMember { get; private set; }
     }

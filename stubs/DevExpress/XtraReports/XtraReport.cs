@@ -50,31 +50,20 @@ namespace DevExpress.XtraReports.UI
         }
 
         /// <summary>
-        /// Lays the bands out onto Pages: page header and footer on every page, the other bands one after
-        /// another, a control that does not fit the rest of a page moving to the next one.
+        /// Lays the bands out onto Pages one after another, a control that does not fit the rest of a page
+        /// moving to the next one.
         /// </summary>
         public void CreateDocument()
         {
             BeforeReportPrint();
             Pages.Clear();
-            var repeated = new List<Tuple<XRControl, Rectangle>>();
-            Band header = Bands.FirstOrDefault(b => b is PageHeaderBand);
-            Band footer = Bands.FirstOrDefault(b => b is PageFooterBand);
             int bodyTop = Margins.Top, bodyBottom = PageHeight - Margins.Bottom;
-            if (header != null)
-                bodyTop += Math.Max(header.Height, Place(repeated, header.Controls, Margins.Left, bodyTop));
-            if (footer != null)
-            {
-                bodyBottom -= footer.Height;
-                Place(repeated, footer.Controls, Margins.Left, bodyBottom);
-            }
-
             var strip = new List<Tuple<XRControl, Rectangle>>();
             int y = 0;
-            foreach (Band band in Bands.Where(b => b != header && b != footer).OrderBy(b => b.Order))
+            foreach (Band band in Bands)
                 y += Math.Max(band.Height, Place(strip, band.Controls, Margins.Left, y));
 
-            Page page = NewPage(repeated);
+            Page page = NewPage();
             int offset = 0;
             foreach (Tuple<XRControl, Rectangle> item in strip.OrderBy(i => i.Item2.Top))
             {
@@ -82,7 +71,7 @@ namespace DevExpress.XtraReports.UI
                 if (bounds.Bottom - offset > bodyBottom - bodyTop && bounds.Top > offset)
                 {
                     offset = bounds.Top;
-                    page = NewPage(repeated);
+                    page = NewPage();
                 }
                 bounds.Offset(0, bodyTop - offset);
                 page.Add(Tuple.Create(item.Item1, bounds));
@@ -100,10 +89,9 @@ namespace DevExpress.XtraReports.UI
             }
         }
 
-        Page NewPage(List<Tuple<XRControl, Rectangle>> repeated)
+        Page NewPage()
         {
             var page = new Page(new Size(PageWidth, PageHeight));
-            page.AddRange(repeated);
             Pages.Add(page);
             return page;
         }
@@ -128,9 +116,8 @@ namespace DevExpress.XtraReports.UI
         {
             foreach (XRBinding binding in control.DataBindings)
             {
-                var data = (binding.DataSource ?? DataSource) as DataSet;
-                DataTable table = data == null ? null : string.IsNullOrEmpty(DataMember) ? data.Tables[0] : data.Tables[DataMember];
-                object value = table != null && table.Rows.Count > 0 ? table.Rows[0][binding.DataMember] : null;
+                DataTable table = ((DataSet)DataSource).Tables[DataMember];
+                object value = table.Rows.Count > 0 ? table.Rows[0][binding.DataMember] : null;
                 PropertyDescriptor property = TypeDescriptor.GetProperties(control)[binding.PropertyName];
                 property.SetValue(control, property.PropertyType == typeof(string) ? Convert.ToString(value) : value);
             }

@@ -16,14 +16,6 @@ namespace DevExpress.XtraTab
 
     public class TabPageChangedEventArgs : EventArgs
     {
-        public TabPageChangedEventArgs(XtraTabPage prevPage, XtraTabPage page)
-        {
-            PrevPage = prevPage;
-            Page = page;
-        }
-
-        public XtraTabPage PrevPage { get; }
-        public XtraTabPage Page { get; }
     }
 
     public delegate void TabPageChangedEventHandler(object sender, TabPageChangedEventArgs e);
@@ -109,18 +101,17 @@ namespace DevExpress.XtraTab
             if (index == hoverIndex)
                 return;
             hoverIndex = index;
-            ToolTipController tips = ToolTipController ?? ToolTipController.DefaultController;
             if (index < 0)
-                tips.HideHint();
+                ToolTipController.HideHint();
             else if (TabPages[index] is XtraTabPage page)
-                tips.ShowFor(this, page, page.Tooltip, e.Location);
+                ToolTipController.ShowFor(this, page, page.Tooltip, e.Location);
         }
 
         protected override void OnMouseLeave(EventArgs e)
         {
             base.OnMouseLeave(e);
             hoverIndex = -1;
-            (ToolTipController ?? ToolTipController.DefaultController).HideHint();
+            ToolTipController.HideHint();
         }
 
         protected override void OnSelectedIndexChanged(EventArgs e)
@@ -155,9 +146,8 @@ namespace DevExpress.XtraTab
             XtraTabPage page = index >= 0 ? TabPages[index] as XtraTabPage : null;
             if (page == selected)
                 return;
-            XtraTabPage prev = selected;
             selected = page;
-            SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(prev, page));
+            SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs());
         }
     }
 }
