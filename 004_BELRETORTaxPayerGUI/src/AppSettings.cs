@@ -105,8 +105,8 @@ namespace BELRETOR.TaxPayer.GUI
 
 
         /// <summary>
-        /// Holds the database folder as it was before the latest DataBaseDirPath assignment. It is
-        /// not serialized to the grid.
+        /// Holds the folder the database file is in: the first DataBaseDirPath change keeps it here until the next start moves the file.
+        /// It is not serialized to the grid.
         /// </summary>
         [Browsable(false)]
         public string CurrentDataBaseDirPath { get; set; }

@@ -1242,7 +1242,11 @@ namespace BELRETOR.TaxPayer.GUI
             try
             {
                 System.IO.File.WriteAllBytes(targetPath, rawData);
-                System.Diagnostics.Process.Start(targetPath);
+                // Mono's shell execute does not run the desktop opener: on Unix xdg-open gets the mapped full path.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    System.Diagnostics.Process.Start("xdg-open", "\"" + Path.GetFullPath(targetPath) + "\"");
+                else
+                    System.Diagnostics.Process.Start(targetPath);
             }
             catch (Exception Ex)
             {

@@ -186,16 +186,32 @@ namespace BELRETOR.Tests
         }
 
         [Fact]
-        public void HelpWritesTheUserGuidePdf()
+        public void HelpWritesTheUserGuidePdfAndOpensIt()
         {
             string guide = Path.Combine(Application.UserAppDataPath, "User_Guide.pdf");
             File.Delete(guide);
             var main = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
             GC.SuppressFinalize(main);
-            // Where no opener takes the file, the error dialog shows the failure; it is closed.
-            Answering(() => Click(main, "barButtonItemHelp_ItemClick"), Close);
+            // An xdg-open of the test's own, first on PATH, writes down the file it is asked to open.
+            string bin = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            string opened = Path.Combine(bin, "opened");
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + opened + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            string oldPath = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + oldPath);
+            try
+            {
+                Answering(() => Click(main, "barButtonItemHelp_ItemClick"));
+                Pump(() => File.Exists(opened) && new FileInfo(opened).Length > 0);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", oldPath);
+            }
             Assert.Equal("%PDF", Encoding.ASCII.GetString(File.ReadAllBytes(guide), 0, 4));
+            Assert.Equal(guide, File.ReadAllText(opened).Trim());
             File.Delete(guide);
+            Directory.Delete(bin, true);
         }
     }
 }

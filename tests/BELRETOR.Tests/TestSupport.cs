@@ -88,7 +88,7 @@ namespace BELRETOR.Tests
         /// <summary>
         /// Runs action and answers the modal windows it opens, each once, in turn: a path is typed into a file
         /// dialog and confirmed, a DialogResult closes the window with it, an Action gets the window.
-        /// Gives back the texts each window showed.
+        /// Gives back the texts each window showed; a window beyond the replies is cancelled and fails the test.
         /// </summary>
         internal static List<string> Answering(Action action, params object[] replies)
         {
@@ -99,9 +99,14 @@ namespace BELRETOR.Tests
                 timer.Tick += (s, e) =>
                 {
                     Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !answered.Contains(f));
-                    if (modal == null || shown.Count == replies.Length) return;
+                    if (modal == null) return;
                     answered.Add(modal);
                     shown.Add(string.Join("|", All(modal).Select(c => c.Text)));
+                    if (shown.Count > replies.Length)
+                    {
+                        modal.DialogResult = DialogResult.Cancel;
+                        return;
+                    }
                     object reply = replies[shown.Count - 1];
                     if (reply is string)
                     {
