@@ -248,7 +248,7 @@ namespace BELRETOR.Forms
                             builder.AppendFormat(
                                 "var ctrl = FindRowListByName(newrow, '{0}');\r\n" +
                                 " if (ctrl) " +
-                                "setListValue(null, ctrl, '{1}');\r\n", field.Name, field.CastObjectToString(row[field.Name]));
+                                "setListValue(null, ctrl, '{1}');\r\n", field.Name, field.CastObjectToString(row[field.Name]).Replace("\\", "\\\\").Replace("'", "\\'"));
                             continue;
                         }
 

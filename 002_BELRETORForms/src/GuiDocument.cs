@@ -68,6 +68,7 @@ namespace BELRETOR.Forms
             UploadTemplateResources(ResourceAccess.Path);
             DocumentText = ResourceAccess.TemplateHtml.Replace("{content}", DocumentText).Replace("$PATH$", ResourceAccess.Path);
 
+            Browser.DocumentCompleted -= new WebBrowserDocumentCompletedEventHandler(Browser_DocumentCompleted);
             Browser.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(Browser_DocumentCompleted);
             HtmlLoaded = false;
 

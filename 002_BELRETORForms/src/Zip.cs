@@ -169,7 +169,8 @@ namespace BELRETOR.Forms
 
             foreach (System.Reflection.FieldInfo field in fields)
             {
-                if (!field.IsLiteral) continue;
+                // A value given two names keeps the first of them.
+                if (!field.IsLiteral || sortedList.ContainsKey(field.GetValue(null))) continue;
 
                 sortedList.Add(field.GetValue(null), field.Name);
             }

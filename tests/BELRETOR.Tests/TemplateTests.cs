@@ -134,7 +134,7 @@ namespace BELRETOR.Tests
             main["Name"] = "O'Neil";
             DataRow row = doc.DocumentData.Tables["Rows"].Rows.Add();
             row["ParentID"] = main["ID"];
-            row["Country"] = "RO";
+            row["Country"] = "d'Ivoire";
 
             string script = doc.GenerateScriptForLoadData();
 
@@ -144,7 +144,7 @@ namespace BELRETOR.Tests
             Assert.Contains("SetCheckBoxState('Corrected_check');\r\nSetInputTextValue('Corrected', 'true');", script);
             Assert.Contains("SetInputTextValue('Name', 'O\\'Neil');", script);
             Assert.Contains("var newrow = AddNewRow('Rows');", script);
-            Assert.Contains("setListValue(null, ctrl, 'RO');", script);
+            Assert.Contains("setListValue(null, ctrl, 'd\\'Ivoire');", script);
             Assert.Contains("ctrl.value = 'false';", script);
         }
 
