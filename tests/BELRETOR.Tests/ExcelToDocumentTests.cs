@@ -51,7 +51,7 @@ namespace BELRETOR.Tests
 
         // A template with master fields of each type and a table "Rows", mapped to cells of sheet
         // "Data" (table from row 10, columns A and B), filled from the workbook in ro-RO.
-        static DataSet Convert(Dictionary<string, object> cells)
+        static DataSet Convert(Dictionary<string, object> cells, string cultureName = "ro-RO")
         {
             GuiDocument template = new GuiDocument();
             var types = new[] { ("Period", FieldType.Date), ("Amount", FieldType.Money), ("Paid", FieldType.Flag), ("Region", FieldType.Choice), ("Company", FieldType.Text), ("Signed", FieldType.Date), ("District", FieldType.Choice) };
@@ -91,7 +91,7 @@ namespace BELRETOR.Tests
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             try
             {
-                Thread.CurrentThread.CurrentCulture = Converter.CurrentCulture = new CultureInfo("ro-RO");
+                Thread.CurrentThread.CurrentCulture = Converter.CurrentCulture = new CultureInfo(cultureName);
                 Converter.DecimalDelimiter = ",";
                 Converter.ConvertFromExcel(doc, path, classifiers);
             }
@@ -109,7 +109,7 @@ namespace BELRETOR.Tests
             DataSet data = Convert(new Dictionary<string, object>
             {
                 ["B1"] = "31.12.2023", ["B2"] = "1 234,50 lei", ["B3"] = true, ["B4"] = "Chişinău", ["B5"] = "  SRL Test  ",
-                ["A10"] = "R1", ["B10"] = 10.5, ["A11"] = "R2", ["A12"] = "R3", ["B12"] = "7", ["A14"] = "after the gap"
+                ["A10"] = "R1", ["B10"] = 10.5, ["A11"] = "R2", ["A12"] = "R3", ["B12"] = "-7", ["A14"] = "after the gap"
             });
 
             DataRow master = data.Tables["Fields"].Rows.Cast<DataRow>().Single();
@@ -120,7 +120,8 @@ namespace BELRETOR.Tests
             Assert.Equal("SRL Test", master["Company"]);
             DataRow[] rows = data.Tables["Rows"].Rows.Cast<DataRow>().ToArray();
             Assert.Equal(new object[] { "R1", "R2", "R3" }, rows.Select(r => r["Code"]));
-            Assert.Equal(new object[] { 10.5, 0d, 7d }, rows.Select(r => r["Sum"]));
+            Assert.Equal(new object[] { 10.5, 0d, -7d }, rows.Select(r => r["Sum"]));
+            Assert.Equal(1234.5, Convert(new Dictionary<string, object> { ["B2"] = "1 234,50 lei" }, "en-US").Tables["Fields"].Rows[0]["Amount"]);
         }
 
         [Fact]

@@ -17,33 +17,38 @@ namespace BELRETOR.ExcelToDocument
         {
             ExcelIntegrator EI = new ExcelIntegrator(filename);
 
-            classifiers = aClassifiers;
-
-            DataTable table;
-            Forms.Data.Table_xl xlTable;
-            DataTable newTable;
-            // curatam tabelele
-            foreach (Forms.Data.Table_xl t in doc.DataConfig_xl.Tables_xl)
+            try
             {
-                xlTable = t;
-                newTable = FindTable(doc.DocumentData.Tables, xlTable.Name);
-                newTable.Rows.Clear();
+                classifiers = aClassifiers;
+
+                DataTable table;
+                Forms.Data.Table_xl xlTable;
+                DataTable newTable;
+                // curatam tabelele
+                foreach (Forms.Data.Table_xl t in doc.DataConfig_xl.Tables_xl)
+                {
+                    xlTable = t;
+                    newTable = FindTable(doc.DocumentData.Tables, xlTable.Name);
+                    newTable.Rows.Clear();
+                }
+                table = FindTable(doc.DocumentData.Tables, "Fields");
+                table.Rows.Clear();
+
+                //ProcessMasterTable
+                ProcessMasterTable(EI, doc.DataConfig_xl.Fields_xl, table);
+
+                //ProcessAllTables
+                foreach (Forms.Data.Table_xl t in doc.DataConfig_xl.Tables_xl)
+                {
+                    xlTable = t;
+                    newTable = FindTable(doc.DocumentData.Tables, xlTable.Name);
+                    ProcessTable(EI, xlTable.TableFields_xl, newTable, xlTable.ExcelObject);
+                }
             }
-            table = FindTable(doc.DocumentData.Tables, "Fields");
-            table.Rows.Clear();
-
-            //ProcessMasterTable
-            ProcessMasterTable(EI, doc.DataConfig_xl.Fields_xl, table);
-
-            //ProcessAllTables
-            foreach (Forms.Data.Table_xl t in doc.DataConfig_xl.Tables_xl)
+            finally
             {
-                xlTable = t;
-                newTable = FindTable(doc.DocumentData.Tables, xlTable.Name);
-                ProcessTable(EI, xlTable.TableFields_xl, newTable, xlTable.ExcelObject);
+                EI.ReleaseExcel();
             }
-
-            EI.ReleaseExcel();
         }
 
         private static void ProcessMasterTable(ExcelIntegrator ei, List<Forms.Data.Field_xl> Fields, DataTable Table)
@@ -115,14 +120,15 @@ namespace BELRETOR.ExcelToDocument
                     break;
                 case Forms.Data.FieldType.Decimal:
                 case Forms.Data.FieldType.Integer:
-                    //daca in celula mai sunt si alte caractere decat cifre si virgula, le extragem pe cele relevante
+                    //daca in celula mai sunt si alte caractere decat cifre, minus si virgula, le extragem pe cele relevante
                     string tempValue = "";
-                    string chars = "1234567890" + DecimalDelimiter;
+                    string chars = "-1234567890" + DecimalDelimiter;
                     foreach (char c in value.ToCharArray())
                         if (chars.Contains(c.ToString()))
                             tempValue += c.ToString();
                     value = tempValue;
-                    if (double.TryParse(value, out numericValue))
+                    // DecimalDelimiter is the decimal separator, whatever the thread's culture.
+                    if (double.TryParse(value, System.Globalization.NumberStyles.Float, new System.Globalization.NumberFormatInfo { NumberDecimalSeparator = DecimalDelimiter }, out numericValue))
                         outValue = numericValue;
                     else
                         outValue = 0d;
