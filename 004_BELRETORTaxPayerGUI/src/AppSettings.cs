@@ -282,11 +282,11 @@ namespace BELRETOR.TaxPayer.GUI
             if (dr.Length > 0) defaultLoadXMLPath = dr[0]["Value"].ToString();
             else
             {
-                // A missing row is filled with the full path of the executable file itself, and
-                // that default is inserted once. The insert reads the property only after the
+                // A missing row is filled with the folder of the executable file, and that
+                // default is inserted once. The insert reads the property only after the
                 // field is set, so the stored and in-memory values match.
                 this.defaultLoadXMLPath =
-                    System.IO.Path.GetFullPath(Application.ExecutablePath);
+                    System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Application.ExecutablePath));
                 FbDataLayer.InsertAppSetting("DefaultLoadXMLPath", this.DefaultLoadXMLPath);
 
             }
@@ -295,7 +295,7 @@ namespace BELRETOR.TaxPayer.GUI
             else
             {
                 this.defaultSaveXMLPath =
-                    System.IO.Path.GetFullPath(Application.ExecutablePath);
+                    System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Application.ExecutablePath));
 
                 FbDataLayer.InsertAppSetting("DefaultSaveXMLPath", this.DefaultSaveXMLPath);
             }
@@ -304,7 +304,7 @@ namespace BELRETOR.TaxPayer.GUI
             else
             {
                 this.defaultSaveSchemaXMLPath =
-                    System.IO.Path.GetFullPath(Application.ExecutablePath);
+                    System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Application.ExecutablePath));
 
                 FbDataLayer.InsertAppSetting("DefaultSaveSchemaXMLPath", this.DefaultSaveSchemaXMLPath);
             }
@@ -313,7 +313,7 @@ namespace BELRETOR.TaxPayer.GUI
             else
             {
                 this.defaultUpdatePath =
-                    System.IO.Path.GetFullPath(Application.ExecutablePath);
+                    System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Application.ExecutablePath));
 
                 FbDataLayer.InsertAppSetting("DefaultUpdatePath", this.DefaultUpdatePath);
             }

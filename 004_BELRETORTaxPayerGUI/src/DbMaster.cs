@@ -21,6 +21,7 @@ namespace BELRETOR.TaxPayer.GUI
                 Stream stream = assembly.GetManifestResourceStream("BELRETOR.TaxPayer.GUI.App_Data.EDECLARATION.SDF"); 
                 byte[] data = new byte[stream.Length];
                 stream.Read(data, 0, (int)stream.Length);
+                stream.Dispose();
                 File.WriteAllBytes(path, data);
          }
 
@@ -32,8 +33,8 @@ namespace BELRETOR.TaxPayer.GUI
         }
 
         /// <summary>
-        /// Adds to the user database each column that is in the reference database but missing by
-        /// name; existing columns are never dropped or changed.
+        /// Adds to the user database each table and column that is in the reference database but
+        /// missing by name; existing columns are never dropped or changed.
         /// </summary>
         public void RapairDatabase(string etalonDBPath)
         {
@@ -70,6 +71,8 @@ namespace BELRETOR.TaxPayer.GUI
                        userAdapter.Fill(userDataSet);
                        DataTable etalonTable = etalonDataSet.Tables[0];
                        DataTable userTable = userDataSet.Tables[0];
+                       // A table the user database lacks is created with its first column.
+                       bool tableMissing = userTable.Rows.Count == 0;
                        foreach (DataRow etalonRow in etalonTable.Rows)
                        {
                            object row = etalonRow["COLUMN_NAME"];
@@ -85,19 +88,24 @@ namespace BELRETOR.TaxPayer.GUI
                            // default is quoted and others are written raw, e.g. abc becomes
                            // DEFAULT 'abc' and 0 becomes DEFAULT 0.
                            bool isVarchar = etalonRow["CHARACTER_OCTET_LENGTH"] != DBNull.Value && !"image".Equals(etalonRow["DATA_TYPE"].ToString());
+                           // Character and binary types keep their declared length, e.g. nvarchar(100).
+                           string dataType = etalonRow["DATA_TYPE"].ToString();
+                           if (dataType.EndsWith("char") || dataType.EndsWith("binary"))
+                               dataType += "(" + etalonRow["CHARACTER_MAXIMUM_LENGTH"] + ")";
                            try
                            {
                                upCommand.CommandText = String.Format(
-                            "ALTER TABLE {0} ADD {1} {2} {3} {4}",
+                            tableMissing ? "CREATE TABLE {0} ({1} {2} {3} {4})" : "ALTER TABLE {0} ADD {1} {2} {3} {4}",
                             etalonRow["TABLE_NAME"],
                             etalonRow["COLUMN_NAME"],
-                            etalonRow["DATA_TYPE"],
+                            dataType,
                             Convert.ToBoolean(etalonRow["COLUMN_HASDEFAULT"])
                                 ? (isVarchar ? String.Format("DEFAULT '{0}'", etalonRow["COLUMN_DEFAULT"]) : String.Format("DEFAULT {0}", etalonRow["COLUMN_DEFAULT"]))
                                 : "",
                             "YES".Equals(etalonRow["IS_NULLABLE"]) ? "" : "NOT NULL");
 
                                upCommand.ExecuteNonQuery();
+                               tableMissing = false;
                            }
                            finally
                            {

@@ -378,7 +378,7 @@ namespace BELRETOR.TaxPayer.GUI
 
         private void simpleButtonSearch_Click ( object sender, EventArgs e ) 
             {
-            if ( lookUpEditDocType.SelectedText != string.Empty )
+            if ( lookUpEditDocType.Text != string.Empty )
                 {
                 var Documents = FbDataLayer.FindDocuments ( false, lookUpEditDocType.Text, textEditIDNO.Text, textEditPeriod.Text, 0, 100 ) ;
 
@@ -403,12 +403,12 @@ namespace BELRETOR.TaxPayer.GUI
         private void gridViewDocuments_MouseUp ( object sender, MouseEventArgs e ) 
             {
             if ( e.Button == MouseButtons.Right )
-                Program.MainForm.ppmDocuments.ShowPopup ( PointToScreen ( e.Location ) ) ;
+                Program.MainForm.ppmDocuments.ShowPopup ( gridControlDocuments.PointToScreen ( e.Location ) ) ;
             }
 
         private void DocumentsSheet_Enter ( object sender, EventArgs e ) 
             {
-            if ( lookUpEditDocType.SelectedText == string.Empty )
+            if ( lookUpEditDocType.Text == string.Empty )
                 {
                 if ( !bGrWorkerLoadData.IsBusy )
                     bGrWorkerLoadData.RunWorkerAsync () ;
@@ -455,6 +455,7 @@ namespace BELRETOR.TaxPayer.GUI
 
                     var dbtye = documentRow["DocumentData"] as byte[] ;
                     var bf = new BinaryFormatter () ;
+                    bf.Binder = new DeserializationBinder ( typeof ( DataSet ) ) ;
                     var mStream = Zip.Decompress ( new MemoryStream ( dbtye ) ) ;
 
 

@@ -79,6 +79,7 @@ namespace BELRETOR.TaxPayer.GUI
                     {
                         using (var cmd = MainConection.CreateCommand())
                         {
+                            cmd.Transaction = transaction;
                             cmd.CommandType = CommandType.Text;
                             // Insert the new template
                             cmd.CommandText = "INSERT INTO dbo_Templates(TaxId, FullName, TemplateData, Version) " +
@@ -120,6 +121,7 @@ namespace BELRETOR.TaxPayer.GUI
                     {
                         using (var cmd = MainConection.CreateCommand())
                         {
+                            cmd.Transaction = transaction;
                             cmd.CommandType = CommandType.Text;
                             // Delete the current classifier if it was already existed
                             cmd.CommandText = @"DELETE FROM Classifiers WHERE IDClassifier = @Id";
@@ -253,6 +255,7 @@ namespace BELRETOR.TaxPayer.GUI
                 {
                     using (var cmd = MainConection.CreateCommand())
                     {
+                        cmd.Transaction = transaction;
                         cmd.CommandType = CommandType.Text;
                         string commandText = String.Empty;
 
@@ -318,7 +321,7 @@ namespace BELRETOR.TaxPayer.GUI
                     cmd.CommandText = String.Format("SELECT TOP ({0}) d.Id, d.TemplateId, t.TaxId, t.FullName, t.Version, {1}d.CreatedOn, d.IDNO, d.Period, d.isComplete " +
                     "FROM dbo_Documents as d, dbo_Templates as t, dbo_UsersDocs as ud " +
                     "WHERE t.Id = d.TemplateId and d.Deleted < 1 and ud.fk_document = d.Id and ud.fk_user = @UserId {2} ORDER BY d.Id DESC",
-                    pageLength,
+                    pageStart + pageLength,
                     (LoadDocumentData ? "d.DocumentData, " : ""),
                     (ID != null ? " and d.Id = @ID " : ""));
                     
@@ -329,7 +332,7 @@ namespace BELRETOR.TaxPayer.GUI
 
                     SqlCeDataAdapter adapter = new SqlCeDataAdapter(cmd);
                     DataSet ds = new DataSet();
-                    adapter.Fill(ds);
+                    adapter.Fill(ds, pageStart, pageLength, "Table");
                     if (ds != null && ds.Tables.Count > 0)
                     {
                         return ds.Tables[0];
@@ -357,7 +360,7 @@ namespace BELRETOR.TaxPayer.GUI
                     cmd.CommandText = string.Format("SELECT TOP ({0}) d.Id, d.TemplateId, t.TaxId, t.FullName, t.Version, {1}d.CreatedOn, d.IDNO, d.Period, d.isComplete " +
                     "FROM dbo_Documents as d, dbo_Templates as t, dbo_UsersDocs as ud " +
                     "WHERE t.Id = d.TemplateId and t.TaxId = @fTaxId and d.IDNO like @fIDNO and d.Period like @fPeriod " +
-                    "and d.Deleted < 1 and ud.fk_user = @UserId and ud.fk_document = d.Id ORDER BY d.Id DESC", pageLength, (LoadDocData ? "d.DocumentData, " : ""));
+                    "and d.Deleted < 1 and ud.fk_user = @UserId and ud.fk_document = d.Id ORDER BY d.Id DESC", pageStart + pageLength, (LoadDocData ? "d.DocumentData, " : ""));
 
                     cmd.Parameters.Add(new SqlCeParameter("@fTaxId", TaxId));
                     cmd.Parameters.Add(new SqlCeParameter("@fIDNO", String.Format("%{0}%", IDNO != String.Empty ? IDNO : "%")));
@@ -366,7 +369,7 @@ namespace BELRETOR.TaxPayer.GUI
 
                     SqlCeDataAdapter adapter = new SqlCeDataAdapter(cmd);
                     DataSet ds = new DataSet();
-                    adapter.Fill(ds);
+                    adapter.Fill(ds, pageStart, pageLength, "Table");
                     if (ds != null && ds.Tables.Count > 0)
                     {
                         return ds.Tables[0];
@@ -700,6 +703,7 @@ namespace BELRETOR.TaxPayer.GUI
                 {
                     using (var cmd = MainConection.CreateCommand())
                     {
+                        cmd.Transaction = transaction;
                         cmd.CommandType = CommandType.Text;
                         cmd.CommandText = "SELECT COUNT(*) FROM TemplateConstants WHERE KeyName = @KeyName AND Set_ID = @SetId";
                         cmd.Parameters.Add(new SqlCeParameter("@KeyName", KeyName));
@@ -759,6 +763,7 @@ namespace BELRETOR.TaxPayer.GUI
                 {
                     using (var cmd = MainConection.CreateCommand())
                     {
+                        cmd.Transaction = transaction;
                         cmd.CommandType = CommandType.Text;
 
                         foreach (DataRow row in dtConstants.Rows)
@@ -1056,6 +1061,7 @@ namespace BELRETOR.TaxPayer.GUI
                 {
                     using (var cmd = MainConection.CreateCommand())
                     {
+                        cmd.Transaction = transaction;
                         cmd.CommandText = "SELECT ID FROM dbo_ConstantsSets WHERE IsUptoDate = 1";
                         SqlCeDataReader r = cmd.ExecuteReader();
                         int UptoDateSetId = -1;
@@ -1125,6 +1131,7 @@ namespace BELRETOR.TaxPayer.GUI
                 {
                     using (var cmd = MainConection.CreateCommand())
                     {
+                        cmd.Transaction = transaction;
                         // Set isUpToDate flag to 0
                         cmd.CommandText = "UPDATE dbo_ConstantsSets SET IsUptoDate = 0";
                         cmd.ExecuteNonQuery();

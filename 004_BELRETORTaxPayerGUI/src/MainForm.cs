@@ -229,6 +229,7 @@ namespace BELRETOR.TaxPayer.GUI
                     break;
                 }
             }
+            tmpGr.Dispose();
             // The ellipsis is added only when words were left out.
             return result + ((i == strWords.Length) ? "" : "...");
         }
@@ -838,9 +839,9 @@ namespace BELRETOR.TaxPayer.GUI
             if (dialog.ShowDialog() == DialogResult.OK)
             {
                 string pathToFile = dialog.FileName;
-                // The full file path is remembered and used as the next InitialDirectory.
-                if (pathToFile != AppSettingsHelper.DefaultLoadXMLPath)
-                    AppSettingsHelper.DefaultLoadXMLPath = pathToFile;
+                // The file's folder is remembered and used as the next InitialDirectory.
+                if (Path.GetDirectoryName(pathToFile) != AppSettingsHelper.DefaultLoadXMLPath)
+                    AppSettingsHelper.DefaultLoadXMLPath = Path.GetDirectoryName(pathToFile);
                 var _cDoc = tabcMain.SelectedTabPage != null ?
                             tabcMain.SelectedTabPage.Tag as Dictionary<string, object> : null;
                 GuiDocument doc = _cDoc["Document"] as GuiDocument;
@@ -886,8 +887,8 @@ namespace BELRETOR.TaxPayer.GUI
             if (dialog.ShowDialog() == DialogResult.OK)
             {
                 string pathToFile = dialog.FileName;
-                if (pathToFile != AppSettingsHelper.DefaultSaveSchemaXMLPath)
-                    AppSettingsHelper.DefaultSaveSchemaXMLPath = pathToFile;
+                if (Path.GetDirectoryName(pathToFile) != AppSettingsHelper.DefaultSaveSchemaXMLPath)
+                    AppSettingsHelper.DefaultSaveSchemaXMLPath = Path.GetDirectoryName(pathToFile);
                 var data = doc.DocumentData;
                 data.WriteXmlSchema(pathToFile);
             }
@@ -914,8 +915,8 @@ namespace BELRETOR.TaxPayer.GUI
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
                     string pathToFile = dialog.FileName;
-                    if (pathToFile != AppSettingsHelper.DefaultSaveXMLPath)
-                        AppSettingsHelper.DefaultSaveXMLPath = pathToFile;
+                    if (Path.GetDirectoryName(pathToFile) != AppSettingsHelper.DefaultSaveXMLPath)
+                        AppSettingsHelper.DefaultSaveXMLPath = Path.GetDirectoryName(pathToFile);
                     var data = doc.DocumentData;
                     data.WriteXml(pathToFile);
                 }
@@ -1395,23 +1396,24 @@ namespace BELRETOR.TaxPayer.GUI
             excelWorker = new BackgroundWorker();
             excelWorker.DoWork += new DoWorkEventHandler(excelWorker_DoWork);
             excelWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(excelWorker_RunWorkerCompleted);
-            excelWorker.RunWorkerAsync(filePath);
+            excelWorker.RunWorkerAsync(new object[] { filePath, _cDoc });
         }
 
         private void excelWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // RunWorkerCompleted fires after success and after an exception alike, so the progress
-            // window always closes.
+            // window always closes, and a failed import is shown.
             ProcessBar.Hide();
+            if (e.Error != null)
+                DialogBox.ShowException(e.Error);
         }
 
         private void excelWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // The tab is looked up again on the worker thread, so the import goes to whichever tab
-            // is selected when DoWork runs.
-            var _cDoc = tabcMain.SelectedTabPage != null ?
-                           tabcMain.SelectedTabPage.Tag as Dictionary<string, object> : null;
-            string filePath = e.Argument.ToString();
+            // The tab the import was started on comes with the file path, so the worker thread
+            // touches no control and the import goes to that tab.
+            var _cDoc = ((object[])e.Argument)[1] as Dictionary<string, object>;
+            string filePath = ((object[])e.Argument)[0].ToString();
             Document_xl curDocXl = _cDoc["CurrentDocXl"] as Document_xl;
             var classifiers = FbDataLayer.GetClassifiers();
 

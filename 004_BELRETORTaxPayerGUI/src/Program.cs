@@ -188,10 +188,10 @@ namespace BELRETOR.TaxPayer.GUI
             if (path == null)
                 return true;
             path += "\\EDECLARATION.SDF";
-            // The recorded location differs from the configured one, so the file is moved. The
-            // comparison is an exact string match, so the same folder written with different
-            // casing or a trailing slash counts as a move.
-            if (path != DataBasePath)
+            // The recorded location differs from the configured one, so the file is moved. Full
+            // paths are compared without case, so the same folder written with different casing
+            // or a trailing slash is no move.
+            if (String.Compare(Path.GetFullPath(path), Path.GetFullPath(DataBasePath), true) != 0)
             {
                 if (!File.Exists(path))
                     throw new Exception(Messages["DataBaseFileNotFound"]);
@@ -264,6 +264,7 @@ namespace BELRETOR.TaxPayer.GUI
             Stream str = asm.GetManifestResourceStream("BELRETOR.TaxPayer.GUI.App_Data.EDECLARATION.SDF");
             byte[] data = new byte[str.Length];
             str.Read(data, 0, (int)str.Length);
+            str.Dispose();
             File.WriteAllBytes(DataBasePath, data);
 
             InsertData();

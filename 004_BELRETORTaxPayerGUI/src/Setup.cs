@@ -96,7 +96,7 @@ namespace BELRETOR.TaxPayer.GUI
 
             Program.MainForm.NotifyStatus(notification);
 
-            UploadEnvelope env = e.Result as UploadEnvelope;
+            UploadEnvelope env = e.Error != null || e.Cancelled ? null : e.Result as UploadEnvelope;
             if (env != null)
             {
                 Program.MainForm.InitializeTemplateList();
@@ -262,6 +262,7 @@ namespace BELRETOR.TaxPayer.GUI
 
             Byte[] buffer = File.ReadAllBytes(e.Argument.ToString());
             BinaryFormatter bF = new BinaryFormatter();
+            bF.Binder = new DeserializationBinder(typeof(UploadEnvelope));
             UploadEnvelope env = bF.Deserialize(new MemoryStream(buffer)) as UploadEnvelope;
             DataSet result = Updater.FileGetUpdateData(env.TemplateBlocks);
 
@@ -411,8 +412,8 @@ namespace BELRETOR.TaxPayer.GUI
             if (ofd.ShowDialog() != DialogResult.OK)
                 return;
             string fileName = ofd.FileName;
-            if (fileName != AppSettingsHelper.DefaultUpdatePath)
-                AppSettingsHelper.DefaultUpdatePath = fileName;
+            if (Path.GetDirectoryName(fileName) != AppSettingsHelper.DefaultUpdatePath)
+                AppSettingsHelper.DefaultUpdatePath = Path.GetDirectoryName(fileName);
             ProcessBar.Show(Program.Messages["ReadingDataFromFile"]);
             bGrWorkerLocalUpdate.RunWorkerAsync(ofd.FileName);
         }

@@ -114,8 +114,8 @@ namespace BELRETOR.TaxPayer.GUI
 
                 foreach (TemplateHeader template in newVersions)
                 {
-                    // An empty Categories array throws here, and the catch below turns that into a
-                    // null result.
+                    // An empty Categories array throws here, and the catch below hands that on to
+                    // the caller.
                     updateData.Tables["Templates"].Rows.Add(true, template.TaxId, template.Version, template.FullName, count,template.Categories[template.Categories.Length-1]);
 
                     foreach (String categoryName in template.Categories)
@@ -165,7 +165,7 @@ namespace BELRETOR.TaxPayer.GUI
             }
             catch
             {
-                return null;
+                throw;
             }
         }
 

@@ -87,7 +87,7 @@ namespace BELRETOR.TaxPayer.GUI
         {
           foreach (User us in DataSource)
           {
-            if (us.Login == usr.Login)
+            if (us != usr && us.Login == usr.Login)
               return true;
           }
           return false;
@@ -127,6 +127,7 @@ namespace BELRETOR.TaxPayer.GUI
               simpleButtonApply.Enabled = true;
             }
           }
+          form.Dispose();
         }
 
         /// <summary>
@@ -138,10 +139,19 @@ namespace BELRETOR.TaxPayer.GUI
           EditUserForm form = new EditUserForm();
           form.ItemsSource = FbDataLayer.GetConstantsSetsList();
           User usr = GetSelectedUser();
+          if (usr == null)
+            return;
           LoadUserEdit(ref usr, ref form);
           if (form.ShowDialog() == DialogResult.OK)
           {
+            string login = usr.Login;
             UnLoadUserEdit(ref form, ref usr);
+            // A login another user already has is refused, and the old one is kept.
+            if (CheckForNameExist(usr))
+            {
+              BELRETOR.Forms.DialogBox.Show(Program.Messages["UserAllreadyExist"]);
+              usr.Login = login;
+            }
             // Only this edit can have removed the last admin, so this user's admin flag is
             // restored.
             if (CheckForAdmins() < 1)
@@ -152,6 +162,7 @@ namespace BELRETOR.TaxPayer.GUI
             gridControlUsers.RefreshDataSource();
             simpleButtonApply.Enabled = true;
           }
+          form.Dispose();
         }
 
         private void simpleButtonEdit_Click(object sender, EventArgs e)
@@ -170,6 +181,7 @@ namespace BELRETOR.TaxPayer.GUI
             selUser.Password = dialog.Password;
             simpleButtonApply.Enabled = true;
           }
+          dialog.Dispose();
         }
 
         /// <summary>

@@ -11,7 +11,8 @@ namespace System.Data.SqlServerCe
             "(SELECT name AS TABLE_NAME FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite%')";
 
         // DATA_TYPE is the type name without its length; CHARACTER_OCTET_LENGTH is set for text
-        // and binary types only (two bytes a character for the n- types); COLUMN_DEFAULT gives a
+        // and binary types only (two bytes a character for the n- types), CHARACTER_MAXIMUM_LENGTH
+        // for those with a declared length; COLUMN_DEFAULT gives a
         // quoted default without its quotes.
         private const string Columns =
             "(SELECT m.name AS TABLE_NAME, c.name AS COLUMN_NAME, " +
@@ -19,6 +20,8 @@ namespace System.Data.SqlServerCe
             "CASE WHEN lower(c.type) GLOB '*char(*' OR lower(c.type) GLOB '*binary(*' " +
             "THEN CAST(substr(c.type, instr(c.type, '(') + 1) AS INTEGER) * (CASE WHEN lower(c.type) GLOB 'n*' THEN 2 ELSE 1 END) " +
             "WHEN lower(c.type) IN ('ntext', 'text', 'image') THEN 1073741823 END AS CHARACTER_OCTET_LENGTH, " +
+            "CASE WHEN lower(c.type) GLOB '*char(*' OR lower(c.type) GLOB '*binary(*' " +
+            "THEN CAST(substr(c.type, instr(c.type, '(') + 1) AS INTEGER) END AS CHARACTER_MAXIMUM_LENGTH, " +
             "c.dflt_value IS NOT NULL AS COLUMN_HASDEFAULT, " +
             "CASE WHEN c.dflt_value LIKE '''%''' THEN replace(substr(c.dflt_value, 2, length(c.dflt_value) - 2), '''''', '''') " +
             "ELSE c.dflt_value END AS COLUMN_DEFAULT, " +
@@ -37,6 +40,9 @@ namespace System.Data.SqlServerCe
         public string CommandText { get; set; }
 
         public CommandType CommandType { get; set; }
+
+        /// <summary>SQLite runs every command of the connection in its transaction already.</summary>
+        public SqlCeTransaction Transaction { get; set; }
 
         public SqlCeParameterCollection Parameters { get; } = new SqlCeParameterCollection();
 

@@ -16,7 +16,13 @@ namespace System.Data.SqlServerCe
             return Fill(dataSet.Tables.Add("Table"));
         }
 
-        public int Fill(DataTable dataTable)
+        /// <summary>Fills srcTable with at most maxRecords rows, from the row startRecord on.</summary>
+        public int Fill(DataSet dataSet, int startRecord, int maxRecords, string srcTable)
+        {
+            return Fill(dataSet.Tables.Add(srcTable), startRecord, maxRecords);
+        }
+
+        public int Fill(DataTable dataTable, int startRecord = 0, int maxRecords = int.MaxValue)
         {
             SqlCeDataReader reader = selectCommand.ExecuteReader();
             try
@@ -24,8 +30,9 @@ namespace System.Data.SqlServerCe
                 object[] values = new object[reader.FieldCount];
                 for (int i = 0; i < values.Length; i++)
                     dataTable.Columns.Add(reader.GetName(i), reader.GetFieldType(i));
+                for (int skipped = 0; skipped < startRecord && reader.Read(); skipped++) ;
                 int count = 0;
-                for (; reader.Read(); count++)
+                for (; count < maxRecords && reader.Read(); count++)
                 {
                     for (int i = 0; i < values.Length; i++)
                         values[i] = reader[i];

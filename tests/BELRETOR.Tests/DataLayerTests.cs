@@ -77,6 +77,8 @@ namespace BELRETOR.Tests
             Assert.True((bool)saved["isComplete"]);
             Assert.Equal((short)vat, (short)saved["TemplateId"]);
             Assert.Single(FbDataLayer.GetDocuments(false, null, 0, 1).Rows);
+            Assert.Equal(first, ((DataRow)Assert.Single(FbDataLayer.GetDocuments(false, null, 1, 100).Rows))["Id"]);
+            Assert.Empty(FbDataLayer.FindDocuments(false, "TVA12", "", "", 1, 100).Rows);
 
             Assert.Equal(first, FbDataLayer.FindDocuments(false, "TVA12", "3600", "", 0, 100).Rows[0]["Id"]);
             Assert.Empty(FbDataLayer.FindDocuments(false, "TVA12", "", "02.", 0, 100).Rows);
@@ -146,13 +148,16 @@ namespace BELRETOR.Tests
         }
 
         [Fact]
-        public void RepairAddsAColumnMissingFromTheUserDatabase()
+        public void RepairAddsTablesAndColumnsMissingFromTheUserDatabase()
         {
             FbDataLayer.MainConection.Open();
             using (SqlCeCommand cmd = FbDataLayer.MainConection.CreateCommand())
             {
-                cmd.CommandText = "ALTER TABLE dbo_Users DROP COLUMN canImportExcel";
-                cmd.ExecuteNonQuery();
+                foreach (string sql in new[] { "ALTER TABLE dbo_Users DROP COLUMN canImportExcel", "ALTER TABLE dbo_ConstantsSets DROP COLUMN SetName", "DROP TABLE dbo_UsersDocs" })
+                {
+                    cmd.CommandText = sql;
+                    cmd.ExecuteNonQuery();
+                }
             }
             FbDataLayer.MainConection.Close();
             Assert.ThrowsAny<Exception>(() => FbDataLayer.GetUsers(null));
@@ -164,6 +169,16 @@ namespace BELRETOR.Tests
             master.RemoveDataBase(reference);
 
             Assert.True(FbDataLayer.GetUsers(null).Single().CanImportExcel);
+            FbDataLayer.MainConection.Open();
+            using (SqlCeCommand cmd = FbDataLayer.MainConection.CreateCommand())
+            {
+                cmd.CommandText = "SELECT COLUMN_NAME, CHARACTER_MAXIMUM_LENGTH FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME IN ('dbo_UsersDocs', 'dbo_ConstantsSets')";
+                DataTable columns = new DataTable();
+                new SqlCeDataAdapter(cmd).Fill(columns);
+                Assert.Equal(new[] { "ID", "IsUptoDate", "SetName100", "fk_user", "fk_document" },
+                    columns.Rows.Cast<DataRow>().Select(r => r["COLUMN_NAME"] + "" + r["CHARACTER_MAXIMUM_LENGTH"]));
+            }
+            FbDataLayer.MainConection.Close();
         }
     }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using BELRETOR.Forms;
 using BELRETOR.Forms.Data;
@@ -181,7 +183,9 @@ namespace BELRETOR.Tests
             Pump(() => sheet.DocumentsDataSource != null);
             Assert.Equal(string.Format(Program.Messages["LoadedRows"], 1, 1), Get<Label>(sheet, "labelControlPages").Text);
             Assert.Contains(Program.Messages["SearchImposible"], Answering(() => Click(sheet, "simpleButtonSearch_Click"), DialogResult.OK).Single());
-            Get<DevExpress.XtraEditors.LookUpEdit>(sheet, "lookUpEditDocType").Text = "TVA12";
+            var docType = Get<DevExpress.XtraEditors.LookUpEdit>(sheet, "lookUpEditDocType");
+            docType.Text = "TVA12";
+            docType.Select(docType.Text.Length, 0);
             Get<DevExpress.XtraEditors.TextEdit>(sheet, "textEditPeriod").Text = "02.";
             Assert.Contains(Program.Messages["NothingFound"], Answering(() => Click(sheet, "simpleButtonSearch_Click"), DialogResult.OK).Single());
             Get<DevExpress.XtraEditors.TextEdit>(sheet, "textEditPeriod").Text = "03.";
@@ -195,6 +199,21 @@ namespace BELRETOR.Tests
             Assert.Equal(1, FbDataLayer.GetDocumentsCount());
             Answering(() => Click(main, "barButtonItemDeleteDoc_ItemClick"), DialogResult.Yes);
             Assert.Equal(0, FbDataLayer.GetDocumentsCount());
+        }
+
+        [Fact]
+        public void StoredDocumentNamingAnotherTypeIsNotRead()
+        {
+            MemoryStream image = new MemoryStream();
+            new BinaryFormatter().Serialize(image, new ForeignType());
+            ForeignType.Made = false;
+            FbDataLayer.InsertDocument(null, (int)FbDataLayer.GetTemplates(false).Select("TaxId = 'TVA12'")[0]["Id"], Zip.Compress(image).ToArray(), Idno, "01.2024", false);
+
+            Click(main, "mDocuments_ItemClick");
+            DocumentsSheet sheet = Tabs.SelectedTabPage.Controls.OfType<DocumentsSheet>().Single();
+            Pump(() => sheet.DocumentsDataSource != null);
+            Assert.Throws<SerializationException>(() => Click(main, "barButtonItemShowDoc_ItemClick"));
+            Assert.False(ForeignType.Made);
         }
     }
 }

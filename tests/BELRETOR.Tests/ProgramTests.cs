@@ -86,6 +86,10 @@ namespace BELRETOR.Tests
             Assert.False(File.Exists(Path.Combine(old, "EDECLARATION.SDF")));
             Assert.Equal(new byte[] { 7 }, File.ReadAllBytes(Path.Combine(moved, "EDECLARATION.SDF")));
             Assert.Equal(moved, AppSettingsManager.Load(file).CurrentDataBaseDirPath);
+
+            AppSettingsManager.Instance.DataBaseDirPath = moved + "/";
+            Answering(() => Assert.True((bool)Run("CheckMoveDataBase")));
+            Assert.Equal(new byte[] { 7 }, File.ReadAllBytes(Path.Combine(moved, "EDECLARATION.SDF")));
         }
 
         [Fact]

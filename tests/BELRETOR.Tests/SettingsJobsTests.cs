@@ -129,6 +129,12 @@ namespace BELRETOR.Tests
                     f.DialogResult = DialogResult.OK;
                 }, Close);
                 Assert.Contains(Program.Messages["UserAllreadyExist"], shown[1]);
+                shown = Answering(() => Click(form, "simpleButtonEdit_Click"), f =>
+                {
+                    ((EditUserForm)f).LoginName = "Administrator";
+                    f.DialogResult = DialogResult.OK;
+                }, Close);
+                Assert.Contains(Program.Messages["UserAllreadyExist"], shown[1]);
 
                 grid.CurrentCell = grid.Rows[0].Cells[0];
                 shown = Answering(() => Click(form, "simpleButtonEdit_Click"), f =>

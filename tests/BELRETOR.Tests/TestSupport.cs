@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using BELRETOR.Forms.Localization;
 using BELRETOR.Resources;
@@ -16,6 +17,19 @@ using Xunit;
 
 namespace BELRETOR.Tests
 {
+    /// <summary>A serializable type that is none of the program's: Made tells whether an image of it was read back.</summary>
+    [Serializable]
+    internal class ForeignType
+    {
+        internal static bool Made;
+
+        [OnDeserialized]
+        private void Read(StreamingContext context)
+        {
+            Made = true;
+        }
+    }
+
     /// <summary>
     /// What the test classes share: a fresh database, the main window over the stand-in's templates,
     /// handlers and fields reached by name, modal windows answered from a timer, the stand-ins' processes.

@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Windows.Forms;
 using BELRETOR.Forms;
+using BELRETOR.Forms.Localization;
 using BELRETOR.TaxPayer.GUI;
 using BELRETOR.TaxPayer.GUI.AppSettingInfo;
 using BELRETOR.TaxPayer.ServicesHelper.UpdateServiceReference;
@@ -60,9 +63,28 @@ namespace BELRETOR.Tests
         }
 
         [Fact]
-        public void HeaderWithoutCategoriesGivesNoList()
+        public void HeaderWithoutCategoriesIsAnIncorrectUpdateFile()
         {
-            Assert.Null(Updater.GetUpdateList(new[] { new TemplateHeader { TaxId = "X1", Version = 1, Categories = new string[0] } }));
+            var block = new TemplateExportBlock { Header = new TemplateHeader { TaxId = "X1", Version = 1, Categories = new string[0] } };
+            Assert.StartsWith(Program.Messages["IncorectUpdateFile"], Assert.ThrowsAny<Exception>(() => Updater.FileGetUpdateData(new[] { block })).Message);
+        }
+
+        [Fact]
+        public void UpdateFileNamingAnotherTypeIsRefusedUnread()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".upd");
+            using (FileStream stream = File.Create(file))
+                new BinaryFormatter().Serialize(stream, new ForeignType());
+            ForeignType.Made = false;
+            Program.Messages = new LocalizationHelper("ro");
+            List<string> shown = Answering(() =>
+            {
+                new Setup().FileUpdate();
+                Pump(() => !Application.OpenForms.OfType<ProcessBar>().Any());
+            }, file, DialogResult.OK);
+            File.Delete(file);
+            Assert.Contains(Program.Messages["FileUpdateFail"], shown[1]);
+            Assert.False(ForeignType.Made);
         }
 
         [Fact]

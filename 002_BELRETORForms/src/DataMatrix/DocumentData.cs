@@ -24,7 +24,7 @@ namespace BELRETOR.DataMatrix
         /// </summary>
         public static DocumentData FromBarcodeData(byte[] BarcodeData)
         {
-            return (DocumentData)new BinaryFormatter().Deserialize(new MemoryStream(BarcodeData));
+            return (DocumentData)new BinaryFormatter { Binder = new Forms.DeserializationBinder(typeof(DocumentData)) }.Deserialize(new MemoryStream(BarcodeData));
         }
     }
 }

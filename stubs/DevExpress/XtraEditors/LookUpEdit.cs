@@ -81,16 +81,6 @@ namespace DevExpress.XtraEditors
             set { base.Text = value; }
         }
 
-        /// <summary>Display text of the item the text names, or empty when it names none.</summary>
-        public new string SelectedText
-        {
-            get
-            {
-                int index = Text.Length == 0 ? -1 : FindStringExact(Text);
-                return index < 0 ? "" : GetItemText(Items[index]);
-            }
-        }
-
         internal void Bind()
         {
             RepositoryItemLookUpEdit p = Properties;
