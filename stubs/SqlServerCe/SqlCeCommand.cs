@@ -12,8 +12,7 @@ namespace System.Data.SqlServerCe
 
         // DATA_TYPE is the type name without its length; CHARACTER_OCTET_LENGTH is set for text
         // and binary types only (two bytes a character for the n- types), CHARACTER_MAXIMUM_LENGTH
-        // for those with a declared length; COLUMN_DEFAULT gives a
-        // quoted default without its quotes.
+        // for those with a declared length; COLUMN_DEFAULT gives a quoted default without its quotes.
         private const string Columns =
             "(SELECT m.name AS TABLE_NAME, c.name AS COLUMN_NAME, " +
             "lower(rtrim(substr(c.type, 1, instr(c.type || '(', '(') - 1))) AS DATA_TYPE, " +
