@@ -97,9 +97,9 @@ namespace BELRETOR.Forms
             int dataMatrixMaxWidht = DataMatrix.DataMatrix.DEF_MAX_WIDTH;
             int dataMatrixMaxHeight = DataMatrix.DataMatrix.DEF_MAX_HEIGTH;
 
-            int row = (PageWidth - Margins.Left - Margins.Right) / ( 10 + dataMatrixMaxWidht );
+            int matricesPerRow = (PageWidth - Margins.Left - Margins.Right) / ( 10 + dataMatrixMaxWidht );
 
-            int rows = blocksList.Count / row + (blocksList.Count % row == 0 ? 0 : 1);
+            int rows = blocksList.Count / matricesPerRow + (blocksList.Count % matricesPerRow == 0 ? 0 : 1);
 
             // Сдвинем все что было снизу
             int tmpTopMax = 0;
@@ -129,7 +129,7 @@ namespace BELRETOR.Forms
                 DataBlock curBlock = block;
 
                 // переходим на новую строку
-                if (cell == row) 
+                if (cell == matricesPerRow) 
                     cell = 0;
                 if (cell == 0)
                 { // расчитываем абстолютны отступ с другой стороны начиная с 0 индекса
@@ -140,12 +140,12 @@ namespace BELRETOR.Forms
 
 
 
-                DataMatrix.DataMatrix dto = new DataMatrix.DataMatrix();
-                dto.Top = masterMargins.Top + rows * (dataMatrixMaxHeight + 5);
-                dto.Left = masterMargins.Left + cell * (dataMatrixMaxWidht + 5);
-                if (blocksList.Count > 1) dto.Position = curBlock.CurrentPieceNumber + 1;
-                dto.BarCodeData = curBlock.BarcodeData;
-                bandForMatrix.Controls.Add(dto);                
+                DataMatrix.DataMatrix matrix = new DataMatrix.DataMatrix();
+                matrix.Top = masterMargins.Top + rows * (dataMatrixMaxHeight + 5);
+                matrix.Left = masterMargins.Left + cell * (dataMatrixMaxWidht + 5);
+                if (blocksList.Count > 1) matrix.Position = curBlock.CurrentPieceNumber + 1;
+                matrix.BarCodeData = curBlock.BarcodeData;
+                bandForMatrix.Controls.Add(matrix);                
 
                 cell++;
             }            

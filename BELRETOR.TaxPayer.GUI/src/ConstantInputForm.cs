@@ -275,19 +275,19 @@ namespace BELRETOR.TaxPayer.GUI {
                        RepositoryItemComboBox descCont = new RepositoryItemComboBox();
                        descCont.TextEditStyle = TextEditStyles.DisableTextEditor;
                        descCont.Items.BeginUpdate();
-                       String val;
-                       String val2;
+                       String classifierValue;
+                       String storedValue;
                        ComboBoxItem defaultItem;
                        // The stored value and each classifier's Value pass through the same
                        // CastObjectToString before they are compared.
                        foreach (DataRow classifier in dtClassifiers.Rows) {
                            defaultItem = new ComboBoxItem(classifier["Key"].ToString(), classifier["Value"].ToString(), docField.LinkedClassifierId);
 
-                           val = docField.CastObjectToString(classifier["Value"]);
-                           val2 = docField.CastObjectToString(dr["KeyValue"]);
+                           classifierValue = docField.CastObjectToString(classifier["Value"]);
+                           storedValue = docField.CastObjectToString(dr["KeyValue"]);
                            // The matching item becomes the preselected value. If none match, the
                            // row starts empty. If several match, the last one wins.
-                           if (val == val2) editorRow.Properties.Value = defaultItem;
+                           if (classifierValue == storedValue) editorRow.Properties.Value = defaultItem;
                            descCont.Items.Add(defaultItem);
                        }
                        descCont.Items.EndUpdate();
@@ -321,8 +321,8 @@ namespace BELRETOR.TaxPayer.GUI {
            // Only the first match is used. Its stored KeyValue is re-inserted under the template
            // field's name, type and classifier.
            if (drs.Length > 0) {
-               DataRow pm = drs[0];
-               FbDataLayer.InsertConstant(docField.ToString(), docField.ParameterKey, pm["KeyValue"].ToString(), (Int16)docField.Type, docField.LinkedClassifierId, Program.CurrentUser.ConstantSetId);
+               DataRow storedConstant = drs[0];
+               FbDataLayer.InsertConstant(docField.ToString(), docField.ParameterKey, storedConstant["KeyValue"].ToString(), (Int16)docField.Type, docField.LinkedClassifierId, Program.CurrentUser.ConstantSetId);
                return false;
            }
            return true;

@@ -40,33 +40,33 @@ namespace BELRETOR.TaxPayer.GUI
         {
          
             // Table names are collected and the reader closed before the loop, because the same
-            // etltCommand is reused for the per-table column queries.
+            // etalonCommand is reused for the per-table column queries.
             List<string> tables = new List<string>();
            using (SqlCeConnection etalonConnection = CreateConnection(etalonDBPath))
            {
                etalonConnection.Open();
                if (FbDataLayer.MainConection.State != System.Data.ConnectionState.Open)
                    FbDataLayer.MainConection.Open();
-               using (SqlCeCommand etltCommand = etalonConnection.CreateCommand())
-               using (SqlCeCommand utltCommand = FbDataLayer.MainConection.CreateCommand())
+               using (SqlCeCommand etalonCommand = etalonConnection.CreateCommand())
+               using (SqlCeCommand userCommand = FbDataLayer.MainConection.CreateCommand())
                {
-                   etltCommand.CommandText = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES";
-                   SqlCeDataReader reader = etltCommand.ExecuteReader();
+                   etalonCommand.CommandText = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES";
+                   SqlCeDataReader reader = etalonCommand.ExecuteReader();
                    while (reader.Read())
                        tables.Add(reader.GetString(0));
                    reader.Close();
                    foreach (string table in tables)
                    {
-                       etltCommand.CommandText = "SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @tableName";
-                       utltCommand.CommandText = "SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @tableName";
-                       etltCommand.Parameters.Add(new SqlCeParameter("@tableName", table));
-                       utltCommand.Parameters.Add(new SqlCeParameter("@tableName", table));
+                       etalonCommand.CommandText = "SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @tableName";
+                       userCommand.CommandText = "SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @tableName";
+                       etalonCommand.Parameters.Add(new SqlCeParameter("@tableName", table));
+                       userCommand.Parameters.Add(new SqlCeParameter("@tableName", table));
 
                        DataSet etalonDataSet = new DataSet();
                        DataSet userDataSet = new DataSet();
 
-                       SqlCeDataAdapter etalonAdapter = new SqlCeDataAdapter(etltCommand);
-                       SqlCeDataAdapter userAdapter = new SqlCeDataAdapter(utltCommand);
+                       SqlCeDataAdapter etalonAdapter = new SqlCeDataAdapter(etalonCommand);
+                       SqlCeDataAdapter userAdapter = new SqlCeDataAdapter(userCommand);
                        etalonAdapter.Fill(etalonDataSet);
                        userAdapter.Fill(userDataSet);
                        DataTable etalonTable = etalonDataSet.Tables[0];
@@ -75,10 +75,10 @@ namespace BELRETOR.TaxPayer.GUI
                        bool tableMissing = userTable.Rows.Count == 0;
                        foreach (DataRow etalonRow in etalonTable.Rows)
                        {
-                           object row = etalonRow["COLUMN_NAME"];
+                           object columnName = etalonRow["COLUMN_NAME"];
                            // Columns are matched by name only, so a column with the same name but
                            // a different type or nullability counts as present.
-                           DataRow[] userRow = userTable.Select(String.Format("COLUMN_NAME = '{0}'", row));
+                           DataRow[] userRow = userTable.Select(String.Format("COLUMN_NAME = '{0}'", columnName));
                            if (userRow.Length > 0)
                                continue;
                            if (FbDataLayer.MainConection.State != System.Data.ConnectionState.Open)
@@ -116,8 +116,8 @@ namespace BELRETOR.TaxPayer.GUI
 
                        // Both commands are reused for every table, so without clearing, the next
                        // table would carry two @tableName parameters.
-                       etltCommand.Parameters.Clear();
-                       utltCommand.Parameters.Clear();
+                       etalonCommand.Parameters.Clear();
+                       userCommand.Parameters.Clear();
                    }
                }
 

@@ -453,10 +453,10 @@ namespace BELRETOR.TaxPayer.GUI
                     {
                     var documentRow = DocumentsDS.Rows[0] ; 
 
-                    var dbtye = documentRow["DocumentData"] as byte[] ;
+                    var documentBytes = documentRow["DocumentData"] as byte[] ;
                     var bf = new BinaryFormatter () ;
                     bf.Binder = new DeserializationBinder ( typeof ( DataSet ) ) ;
-                    var mStream = Zip.Decompress ( new MemoryStream ( dbtye ) ) ;
+                    var mStream = Zip.Decompress ( new MemoryStream ( documentBytes ) ) ;
 
 
                     var DocumentData = bf.Deserialize ( mStream ) as DataSet ;

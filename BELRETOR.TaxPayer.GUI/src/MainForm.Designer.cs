@@ -60,12 +60,12 @@ namespace BELRETOR.TaxPayer.GUI
             this.barButtonItemLoad = new DevExpress.XtraBars.BarButtonItem();
             this.ppmLoadXML = new DevExpress.XtraBars.PopupMenu(this.components);
             this.btnLoadData = new DevExpress.XtraBars.BarButtonItem();
-            this.barButtonItem2 = new DevExpress.XtraBars.BarButtonItem();
+            this.barButtonItemExcel = new DevExpress.XtraBars.BarButtonItem();
             this.ppmExcel = new DevExpress.XtraBars.PopupMenu(this.components);
             this.bBtnExcelSetup = new DevExpress.XtraBars.BarButtonItem();
             this.bBtnExcelLoad = new DevExpress.XtraBars.BarButtonItem();
             this.barButtonItemSaveToDb = new DevExpress.XtraBars.BarButtonItem();
-            this.barButtonItem1 = new DevExpress.XtraBars.BarButtonItem();
+            this.barButtonItemCopy = new DevExpress.XtraBars.BarButtonItem();
             this.barButtonItemValidate = new DevExpress.XtraBars.BarButtonItem();
             this.barDocumentTools = new DevExpress.XtraBars.Bar();
             this.barButtonItemShowDoc = new DevExpress.XtraBars.BarButtonItem();
@@ -134,12 +134,12 @@ namespace BELRETOR.TaxPayer.GUI
             this.bbmPopSettings,
             this.bbmPopConstants,
             this.barButtonItemUsers,
-            this.barButtonItem1,
+            this.barButtonItemCopy,
             this.barButtonItemChangePass,
             this.barButtonItemValidate,
             this.barButtonItemHelp,
             this.barButtonItemConstantsSets,
-            this.barButtonItem2,
+            this.barButtonItemExcel,
             this.bBtnExcelSetup,
             this.bBtnExcelLoad,
             this.bBtnCheckDataBase});
@@ -335,9 +335,9 @@ namespace BELRETOR.TaxPayer.GUI
             new DevExpress.XtraBars.LinkPersistInfo(this.btnPrintPreviewMode, true),
             new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItemSave, true),
             new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItemLoad),
-            new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItem2),
+            new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItemExcel),
             new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItemSaveToDb, true),
-            new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItem1, true),
+            new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItemCopy, true),
             new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItemValidate, true)});
             resources.ApplyResources(this.tbHTMLViewMode, "tbHTMLViewMode");
             // 
@@ -409,16 +409,16 @@ namespace BELRETOR.TaxPayer.GUI
             this.btnLoadData.Name = "btnLoadData";
             this.btnLoadData.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.btnLoadData_ItemClick);
             // 
-            // barButtonItem2
+            // barButtonItemExcel
             // 
-            this.barButtonItem2.ActAsDropDown = true;
-            this.barButtonItem2.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.DropDown;
-            resources.ApplyResources(this.barButtonItem2, "barButtonItem2");
-            this.barButtonItem2.DropDownControl = this.ppmExcel;
-            this.barButtonItem2.Glyph = global::BELRETOR.TaxPayer.GUI.Properties.Resources.exceldoc;
-            this.barButtonItem2.Id = 43;
-            this.barButtonItem2.Name = "barButtonItem2";
-            this.barButtonItem2.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
+            this.barButtonItemExcel.ActAsDropDown = true;
+            this.barButtonItemExcel.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.DropDown;
+            resources.ApplyResources(this.barButtonItemExcel, "barButtonItemExcel");
+            this.barButtonItemExcel.DropDownControl = this.ppmExcel;
+            this.barButtonItemExcel.Glyph = global::BELRETOR.TaxPayer.GUI.Properties.Resources.exceldoc;
+            this.barButtonItemExcel.Id = 43;
+            this.barButtonItemExcel.Name = "barButtonItemExcel";
+            this.barButtonItemExcel.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
             // 
             // ppmExcel
             // 
@@ -451,16 +451,16 @@ namespace BELRETOR.TaxPayer.GUI
             this.barButtonItemSaveToDb.Id = 20;
             this.barButtonItemSaveToDb.Name = "barButtonItemSaveToDb";
             this.barButtonItemSaveToDb.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
-            this.barButtonItemSaveToDb.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barButtonItem3_ItemClick_1);
+            this.barButtonItemSaveToDb.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barButtonItemSaveToDb_ItemClick);
             // 
-            // barButtonItem1
+            // barButtonItemCopy
             // 
-            resources.ApplyResources(this.barButtonItem1, "barButtonItem1");
-            this.barButtonItem1.Glyph = global::BELRETOR.TaxPayer.GUI.Properties.Resources.CopyHS;
-            this.barButtonItem1.Id = 38;
-            this.barButtonItem1.Name = "barButtonItem1";
-            this.barButtonItem1.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
-            this.barButtonItem1.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barButtonItem1_ItemClick);
+            resources.ApplyResources(this.barButtonItemCopy, "barButtonItemCopy");
+            this.barButtonItemCopy.Glyph = global::BELRETOR.TaxPayer.GUI.Properties.Resources.CopyHS;
+            this.barButtonItemCopy.Id = 38;
+            this.barButtonItemCopy.Name = "barButtonItemCopy";
+            this.barButtonItemCopy.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
+            this.barButtonItemCopy.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barButtonItemCopy_ItemClick);
             // 
             // barButtonItemValidate
             // 
@@ -654,13 +654,13 @@ namespace BELRETOR.TaxPayer.GUI
         private DevExpress.Utils.ToolTipController toolTipCtrlTabCaption;
         private System.Windows.Forms.NotifyIcon notifyIconAutoUpd;
         private DevExpress.XtraBars.BarButtonItem barButtonItemUsers;
-        private DevExpress.XtraBars.BarButtonItem barButtonItem1;
+        private DevExpress.XtraBars.BarButtonItem barButtonItemCopy;
         private DevExpress.XtraBars.BarButtonItem barButtonItemChangePass;
         private DevExpress.Utils.ToolTipController toolTipCtlTemplatesMenu;
         private DevExpress.XtraBars.BarButtonItem barButtonItemValidate;
         private DevExpress.XtraBars.BarButtonItem barButtonItemHelp;
         private DevExpress.XtraBars.BarButtonItem barButtonItemConstantsSets;
-        private DevExpress.XtraBars.BarButtonItem barButtonItem2;
+        private DevExpress.XtraBars.BarButtonItem barButtonItemExcel;
         private DevExpress.XtraBars.PopupMenu ppmExcel;
         private DevExpress.XtraBars.BarButtonItem bBtnExcelSetup;
         private DevExpress.XtraBars.BarButtonItem bBtnExcelLoad;

@@ -255,7 +255,7 @@ namespace BELRETOR.TaxPayer.GUI
             barDocumentTools.Visible        = DocsBar;
             // The Excel button follows the user's CanImportExcel right each time the HTML toolbar
             // is shown; when that toolbar is hidden, the button's state is left as it is.
-            if (HTMLBar) barButtonItem2.Enabled = Program.CurrentUser.CanImportExcel;
+            if (HTMLBar) barButtonItemExcel.Enabled = Program.CurrentUser.CanImportExcel;
         }
 
         /// <summary>
@@ -332,8 +332,8 @@ namespace BELRETOR.TaxPayer.GUI
                     }
                 }
                 BarSubItem curr = catPos >= 0 ? subItems[cats[catPos]] : mDocTemplates;
-                int dop1 = catPos >= 0 ? catPos + 1 : 0;
-                for (int catI = dop1; catI < cats.Length; catI++)
+                int firstNew = catPos >= 0 ? catPos + 1 : 0;
+                for (int catI = firstNew; catI < cats.Length; catI++)
                 {
                     BarSubItem nextItem = new BarSubItem(barManagerMain, cats[catI]);
                     subItems.Add(cats[catI], nextItem);                    
@@ -788,10 +788,10 @@ namespace BELRETOR.TaxPayer.GUI
             // on tabcMain.SelectedTabPage, so without this step, clicking the close button of a
             // background tab would save or switch whatever tab happens to be active.
             tabcMain.SelectedTabPage = pg;
-            WorkSheet wShit = TryGetWorkSheet(pg);
-            if (wShit != null)
+            WorkSheet workSheet = TryGetWorkSheet(pg);
+            if (workSheet != null)
             {
-                if (wShit.State == TabState.HTMLData)
+                if (workSheet.State == TabState.HTMLData)
                 {
                     Boolean needToClose = true;
                     switch (MessageBox.Show(Program.Messages["SaveChanges"],
@@ -928,7 +928,7 @@ namespace BELRETOR.TaxPayer.GUI
         /// </summary>
         /// <param name="sender">object.</param>
         /// <param name="e">EventArgs.</param>
-        private void barButtonItem3_ItemClick_1(object sender, ItemClickEventArgs e)
+        private void barButtonItemSaveToDb_ItemClick(object sender, ItemClickEventArgs e)
         {
             SaveDocWithNotify();
         }
@@ -1153,7 +1153,7 @@ namespace BELRETOR.TaxPayer.GUI
         /// </summary>
         /// <param name="sender">Объект</param>
         /// <param name="e">Параметры события</param>
-        private void barButtonItem1_ItemClick(object sender, ItemClickEventArgs e)
+        private void barButtonItemCopy_ItemClick(object sender, ItemClickEventArgs e)
         {
             CopyCurrentDoc();
         }
@@ -1167,8 +1167,8 @@ namespace BELRETOR.TaxPayer.GUI
         /// <param name="e">Параметры события</param>
         private void barButtonItemChangePass_ItemClick(object sender, ItemClickEventArgs e)
         {
-            var setupPack = new ChangePassword();
-            if (setupPack.ShowDialog() == DialogResult.OK)
+            var changePassword = new ChangePassword();
+            if (changePassword.ShowDialog() == DialogResult.OK)
             {
                 NotifyStatus(Program.Messages["PasswordChanged"]);
             }

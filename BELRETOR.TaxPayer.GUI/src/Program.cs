@@ -127,16 +127,16 @@ namespace BELRETOR.TaxPayer.GUI
             LoginForm loginForm = new LoginForm();
             loginForm.Login = AppSettingsManager.Instance.LastLogin;
 
-            bool exit = true;
+            bool askAgain = true;
             // The login form is shown again after each wrong password, until a login succeeds or
             // the dialog is cancelled.
-            while (exit)
+            while (askAgain)
             {   
                 if (loginForm.ShowDialog() == DialogResult.OK)
                 {
                     if (CheckCredentials(loginForm.Login, loginForm.Password))
                     {
-                        exit = false;
+                        askAgain = false;
                         return true;
                     }
                     else
@@ -145,7 +145,7 @@ namespace BELRETOR.TaxPayer.GUI
                     }
                 }
                 else
-                    exit = false;
+                    askAgain = false;
             }
 
             return false;
@@ -277,12 +277,12 @@ namespace BELRETOR.TaxPayer.GUI
             Exception ex;
             if (!InitializeDBConnection(out ex))
                 throw new Exception(Messages["DatabaseIsUsed"], ex);
-            int adminId;
-            int res = FbDataLayer.InsertAdminUser(out adminId);
+            int setId;
+            int adminId = FbDataLayer.InsertAdminUser(out setId);
             // -1 signals that the administrator could not be inserted.
-            if (res != -1)
+            if (adminId != -1)
             {
-                AdminUser = new User("Administrator", string.Empty, true, res, adminId, true);
+                AdminUser = new User("Administrator", string.Empty, true, adminId, setId, true);
                 // This prefills the login form with the new administrator's name.
                 AppSettingsManager.Instance.LastLogin = "Administrator";
                 DialogBox.Show(Messages["CloseTemplateTab"], Messages["AdminCreated"], string.Format(Messages["DefaultCredentials"], Environment.NewLine + Environment.NewLine, AdminUser.Login + Environment.NewLine, 1));

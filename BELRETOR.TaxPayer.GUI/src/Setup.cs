@@ -130,8 +130,8 @@ namespace BELRETOR.TaxPayer.GUI
 
                 if (updateList.Count > 0)
                 {
-                    MyUpdateService eS = new MyUpdateService();
-                    UploadEnvelope env = eS.UploadActiveTemplates(updateList.ToArray());
+                    MyUpdateService updateService = new MyUpdateService();
+                    UploadEnvelope env = updateService.UploadActiveTemplates(updateList.ToArray());
                     Updater.UploadTemplatesList(env);
                     return env;
                 }
@@ -177,9 +177,9 @@ namespace BELRETOR.TaxPayer.GUI
             Dictionary<string, object> args = e.Argument as Dictionary<string, object>;
             List<string> updateList = args["updateList"] as List<string>;
             UploadEnvelope env = args["Envelope"] as UploadEnvelope;
-            MyUpdateService eS = new MyUpdateService();
+            MyUpdateService updateService = new MyUpdateService();
             if (env == null)
-                env = eS.UploadActiveTemplates(updateList.ToArray());
+                env = updateService.UploadActiveTemplates(updateList.ToArray());
             else env = GetEnvelope(env, updateList);
             Updater.UploadTemplatesList(env);
             return env;

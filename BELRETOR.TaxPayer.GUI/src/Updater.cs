@@ -180,10 +180,10 @@ namespace BELRETOR.TaxPayer.GUI
         public MyUpdateService()
         {
             this.Url = AppSettingsManager.Instance.UpdateServiceUrl;
-            GetProxy();
+            SetProxy();
         }
 
-        public void GetProxy()
+        public void SetProxy()
         {
             Uri uri = new Uri(this.Url);
             WebProxy proxy;

@@ -89,10 +89,10 @@ namespace BELRETOR.Tests
             Fill("2024-03-01");
             BarStaticItem status = Get<BarStaticItem>(main, "barStaticItemProcess");
 
-            Click(main, "barButtonItem3_ItemClick_1");
+            Click(main, "barButtonItemSaveToDb_ItemClick");
             Pump(() => status.Caption == Program.Messages["Saved"]);
             Assert.Equal(Program.Messages["Saved"], status.Caption);
-            Click(main, "barButtonItem3_ItemClick_1");
+            Click(main, "barButtonItemSaveToDb_ItemClick");
             DataRow saved = FbDataLayer.GetDocuments(false, null, 0, 100).Rows.Cast<DataRow>().Single();
             Assert.Equal(new object[] { Idno, "01.03.2024", false }, new[] { saved["IDNO"], saved["Period"], saved["isComplete"] });
 
@@ -121,13 +121,13 @@ namespace BELRETOR.Tests
         {
             NewDocument(main, "TVA12");
             Fill("2024-03-01");
-            Click(main, "barButtonItem3_ItemClick_1");
+            Click(main, "barButtonItemSaveToDb_ItemClick");
 
-            Click(main, "barButtonItem1_ItemClick");
+            Click(main, "barButtonItemCopy_ItemClick");
             Assert.Equal(2, Tabs.TabPages.Count);
             Assert.Equal(new DateTime(2024, 3, 1), Page()["Period"]);
             Assert.Null(Tab["DocumentId"]);
-            Click(main, "barButtonItem3_ItemClick_1");
+            Click(main, "barButtonItemSaveToDb_ItemClick");
             Assert.Equal(2, FbDataLayer.GetDocuments(false, null, 0, 100).Rows.Count);
         }
 
@@ -176,7 +176,7 @@ namespace BELRETOR.Tests
         {
             NewDocument(main, "TVA12");
             Fill("2024-03-01");
-            Click(main, "barButtonItem3_ItemClick_1");
+            Click(main, "barButtonItemSaveToDb_ItemClick");
 
             Click(main, "mDocuments_ItemClick");
             DocumentsSheet sheet = Tabs.SelectedTabPage.Controls.OfType<DocumentsSheet>().Single();

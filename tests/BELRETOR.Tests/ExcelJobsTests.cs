@@ -123,7 +123,7 @@ namespace BELRETOR.Tests
             Assert.Equal(new object[] { "F-1", 100.25, "F-2", 7d },
                 doc.DocumentData.Tables["Invoices"].Rows.Cast<DataRow>().SelectMany(r => new[] { r["InvNo"], r["InvAmount"] }));
 
-            Click(main, "barButtonItem3_ItemClick_1");
+            Click(main, "barButtonItemSaveToDb_ItemClick");
             Pump(() => FbDataLayer.GetDocuments(false, null, 0, 100).Rows.Count > 0);
             DataRow saved = FbDataLayer.GetDocuments(false, null, 0, 100).Rows.Cast<DataRow>().Single();
             Assert.Equal(new object[] { "1003600012345", "31.03.2024" }, new[] { saved["IDNO"], saved["Period"] });
