@@ -99,11 +99,8 @@ namespace BELRETOR.Forms
         {
             get
             {
-                string header = String.Format("{0:000}|{1}|{2}|{3}", totalPieces, currentPieceNumber
+                return String.Format("{0:000}|{1}|{2}|{3}", totalPieces, currentPieceNumber
                     , TaxId, Version);
-
-              
-                return header;
             }
         }
 
@@ -111,8 +108,7 @@ namespace BELRETOR.Forms
         {
             get
             {
-                byte ret = (byte)(Header.Length + 8 + 2);
-                return ret;
+                return (byte)(Header.Length + 8 + 2);
             }
         }
 

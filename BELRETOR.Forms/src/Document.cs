@@ -175,16 +175,12 @@ namespace BELRETOR.Forms
         {
             StringBuilder builder = new StringBuilder();
 
-            Data.Field field;
-
             // фиксированная таблица (не многострочная)
             if (this.DocumentData.Tables[0].Rows.Count > 0)
             {
                 // заполняем поля
-                foreach (Data.Field f in this.DataConfig.Fields)
+                foreach (Data.Field field in this.DataConfig.Fields)
                 {
-                    field = f;
-
                     if (!DocumentData.Tables[0].Columns.Contains(field.Name)) continue;
 
                     // обработка флагов
@@ -221,10 +217,8 @@ namespace BELRETOR.Forms
                 foreach (DataRow row in DocumentData.Tables[table.Name].Rows)
                 {
                     builder.AppendFormat("var newrow = AddNewRow('{0}');\r\n", table.Name);
-                    foreach (Data.Field tableField in table.TableFields)
+                    foreach (Data.Field field in table.TableFields)
                     {
-                        field = tableField;
-
                         if (!DocumentData.Tables[table.Name].Columns.Contains(field.Name)) continue;
 
                         if (field.Type == Data.FieldType.Calculated) continue;

@@ -126,8 +126,6 @@ namespace BELRETOR.Forms
             int cell = 0;
             foreach (DataBlock block in blocksList)
             {
-                DataBlock curBlock = block;
-
                 // переходим на новую строку
                 if (cell == matricesPerRow) 
                     cell = 0;
@@ -143,8 +141,8 @@ namespace BELRETOR.Forms
                 DataMatrix.DataMatrix matrix = new DataMatrix.DataMatrix();
                 matrix.Top = masterMargins.Top + rows * (dataMatrixMaxHeight + 5);
                 matrix.Left = masterMargins.Left + cell * (dataMatrixMaxWidht + 5);
-                if (blocksList.Count > 1) matrix.Position = curBlock.CurrentPieceNumber + 1;
-                matrix.BarCodeData = curBlock.BarcodeData;
+                if (blocksList.Count > 1) matrix.Position = block.CurrentPieceNumber + 1;
+                matrix.BarCodeData = block.BarcodeData;
                 bandForMatrix.Controls.Add(matrix);                
 
                 cell++;

@@ -423,13 +423,11 @@ namespace BELRETOR.Forms
         public string BuildHtmlForm(RetrieveClassifierDataEventHandler ClassifierDataEventHandler)
         {
             StringBuilder builder = new StringBuilder();
-            Data.Field field;
             if (DataConfig.Fields.Count > 0)
             {
                 builder.Append("<table style=\"width: 100%; border: solid 0px #000000\" cellpadding=\"2\" cellspacing=\"2\">");
-                foreach (Data.Field f in DataConfig.Fields)
+                foreach (Data.Field field in DataConfig.Fields)
                 {
-                    field = f;
                     if (field.Type == Data.FieldType.Calculated) continue;
 
                     builder.AppendFormat("<tr><td>{0}</td><td style=\"width: 100%\">{1}</td></tr>",
@@ -448,9 +446,8 @@ namespace BELRETOR.Forms
                     StringBuilder rowBuilder = new StringBuilder();
                     StringBuilder rowElementsBuilder = new StringBuilder();
 
-                    foreach (Data.Field f in table.TableFields)
+                    foreach (Data.Field field in table.TableFields)
                     {
-                        field = f;
                         if (field.Type == Data.FieldType.Calculated) continue;
 
                         rowBuilder.AppendFormat("<td>{0}</td>", field.ToString());

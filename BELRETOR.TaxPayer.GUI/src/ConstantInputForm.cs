@@ -213,7 +213,6 @@ namespace BELRETOR.TaxPayer.GUI {
            // with its stored value preset.
            RowList = new List<EditorRow>();
            List<DataColumn> columns = new List<DataColumn>();
-           List<String> columnNames = new List<String>();
 
            DataTable dtConstants = FbDataLayer.GetConstantsList(Program.CurrentUser.ConstantSetId);   // Загрузка списка констант из БД
            DataColumn dc;

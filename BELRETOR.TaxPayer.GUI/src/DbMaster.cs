@@ -14,7 +14,6 @@ namespace BELRETOR.TaxPayer.GUI
         public void CreateDataBase(string path)
         {
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                string name = assembly.GetName().Name + ".";
 
                 // The bundled reference database is written to path, replacing any file already
                 // there.

@@ -156,8 +156,7 @@ namespace BELRETOR.TaxPayer.GUI
 
         public static DataTable GetTemplates(bool LoadTemplateData)
         {
-            DataTable ds = GetTemplatesLastVersion(LoadTemplateData).Tables[0];
-            return ds;
+            return GetTemplatesLastVersion(LoadTemplateData).Tables[0];
         }
         public static byte[] GetTemplateById(short Id, out String pTaxId, out String pFullName, out Int16 pVersion)
         {
@@ -769,8 +768,8 @@ namespace BELRETOR.TaxPayer.GUI
                         foreach (DataRow row in dtConstants.Rows)
                         {
                             string FullName = row["FullName"].ToString();
-                            string KeyName = row["KeyName"].ToString(); ;
-                            string KeyValue = row["KeyValue"].ToString(); ;
+                            string KeyName = row["KeyName"].ToString();
+                            string KeyValue = row["KeyValue"].ToString();
                             short KeyType = Convert.ToInt16(row["KeyType"]);
                             int SetId = Convert.ToInt32(row["Set_ID"]);
                             int? ClassifierID =

@@ -889,8 +889,7 @@ namespace BELRETOR.TaxPayer.GUI
                 string pathToFile = dialog.FileName;
                 if (Path.GetDirectoryName(pathToFile) != AppSettingsHelper.DefaultSaveSchemaXMLPath)
                     AppSettingsHelper.DefaultSaveSchemaXMLPath = Path.GetDirectoryName(pathToFile);
-                var data = doc.DocumentData;
-                data.WriteXmlSchema(pathToFile);
+                doc.DocumentData.WriteXmlSchema(pathToFile);
             }
         }
 
@@ -917,8 +916,7 @@ namespace BELRETOR.TaxPayer.GUI
                     string pathToFile = dialog.FileName;
                     if (Path.GetDirectoryName(pathToFile) != AppSettingsHelper.DefaultSaveXMLPath)
                         AppSettingsHelper.DefaultSaveXMLPath = Path.GetDirectoryName(pathToFile);
-                    var data = doc.DocumentData;
-                    data.WriteXml(pathToFile);
+                    doc.DocumentData.WriteXml(pathToFile);
                 }
             }
         }
@@ -1115,7 +1113,6 @@ namespace BELRETOR.TaxPayer.GUI
         /// <param name="e">Параметры события.</param>
         private void bbmPopSettings_ItemClick(object sender, ItemClickEventArgs e)
         {
-            var oldDbPath = AppSettingsManager.Instance.DataBaseDirPath;
             AppSettingsManager.ShowConfigForm();
             // LoadAppSettings re-reads the update settings, so a changed interval or switch takes
             // effect at once.
@@ -1130,8 +1127,7 @@ namespace BELRETOR.TaxPayer.GUI
         private void toolTipCtrlTabCaption_BeforeShow(object sender, DevExpress.Utils.ToolTipControllerShowEventArgs e)
         {
             // Tooltip holds the full caption, while the tab text is cut to 150 px by CutLongText.
-            string s = (toolTipCtrlTabCaption.ActiveObject as XtraTabPage).Tooltip.ToString();
-            e.ToolTip = s;
+            e.ToolTip = (toolTipCtrlTabCaption.ActiveObject as XtraTabPage).Tooltip;
             e.Show = true;
         }
 
@@ -1217,7 +1213,6 @@ namespace BELRETOR.TaxPayer.GUI
                 var _cDoc = tabcMain.SelectedTabPage != null ?
                                 tabcMain.SelectedTabPage.Tag as Dictionary<string, object> : null;
                 GuiDocument doc = _cDoc["Document"] as GuiDocument;
-                bool isComplete = (bool)_cDoc["isComplete"];
 
                 // A message is shown here only when validation passes.
                 if (doc.Validate()) DialogBox.Show(Program.Messages["ValidationPased"]);                
@@ -1233,7 +1228,6 @@ namespace BELRETOR.TaxPayer.GUI
         {
             string targetPath = System.Windows.Forms.Application.UserAppDataPath + "\\User_Guide.pdf";
             System.Reflection.Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
-            string nspace = asm.GetName().Name + ".";
             // The resource name must match the embedded file's path. The PDF is written to
             // UserAppDataPath on every click, overwriting the previous copy, and then opened with
             // the program registered for .pdf.

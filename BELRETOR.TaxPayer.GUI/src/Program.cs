@@ -259,8 +259,6 @@ namespace BELRETOR.TaxPayer.GUI
                 return;
             Assembly asm = Assembly.GetExecutingAssembly();
 
-            string baseName = asm.GetName().Name + ".";
-
             Stream str = asm.GetManifestResourceStream("BELRETOR.TaxPayer.GUI.App_Data.EDECLARATION.SDF");
             byte[] data = new byte[str.Length];
             str.Read(data, 0, (int)str.Length);

@@ -357,8 +357,7 @@ namespace BELRETOR.TaxPayer.GUI
             if (dS != null && dS.Tables["Templates"].Rows.Count > 0)
             {
                 UpdateForm.DataSource = dS.Tables["Templates"];
-                DialogResult dlgRes = UpdateForm.ShowDialog();
-                if (dlgRes == DialogResult.OK)
+                if (UpdateForm.ShowDialog() == DialogResult.OK)
                 {
                     DataRow[] updateRows = (DataRow[])updateForm.result.Clone();
                     updateForm.Dispose();

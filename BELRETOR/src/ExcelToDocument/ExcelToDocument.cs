@@ -22,12 +22,10 @@ namespace BELRETOR.ExcelToDocument
                 classifiers = aClassifiers;
 
                 DataTable table;
-                Forms.Data.Table_xl xlTable;
                 DataTable newTable;
                 // curatam tabelele
-                foreach (Forms.Data.Table_xl t in doc.DataConfig_xl.Tables_xl)
+                foreach (Forms.Data.Table_xl xlTable in doc.DataConfig_xl.Tables_xl)
                 {
-                    xlTable = t;
                     newTable = FindTable(doc.DocumentData.Tables, xlTable.Name);
                     newTable.Rows.Clear();
                 }
@@ -38,9 +36,8 @@ namespace BELRETOR.ExcelToDocument
                 ProcessMasterTable(EI, doc.DataConfig_xl.Fields_xl, table);
 
                 //ProcessAllTables
-                foreach (Forms.Data.Table_xl t in doc.DataConfig_xl.Tables_xl)
+                foreach (Forms.Data.Table_xl xlTable in doc.DataConfig_xl.Tables_xl)
                 {
-                    xlTable = t;
                     newTable = FindTable(doc.DocumentData.Tables, xlTable.Name);
                     ProcessTable(EI, xlTable.TableFields_xl, newTable, xlTable.ExcelObject);
                 }
@@ -53,8 +50,7 @@ namespace BELRETOR.ExcelToDocument
 
         private static void ProcessMasterTable(ExcelIntegrator ei, List<Forms.Data.Field_xl> Fields, DataTable Table)
         {
-            ExcelObject xlObj = new ExcelObject();
-            List<object> list = new List<object>();
+            ExcelObject xlObj;
             DataRow row = Table.NewRow();
 
             DataColumn column;
@@ -78,9 +74,7 @@ namespace BELRETOR.ExcelToDocument
         private static void ProcessTable(ExcelIntegrator ei, List<Forms.Data.Field_xl> Fields, DataTable Table, ExcelObject tableAddress)
         {
             List<ExcelObject> XlFields = new List<ExcelObject>();
-            Forms.Data.Field_xl f;
-            foreach (Forms.Data.Field_xl fi in Fields) {
-                    f = fi;
+            foreach (Forms.Data.Field_xl f in Fields) {
                     if (!String.IsNullOrEmpty(f.Name))
                     XlFields.Add(f.ExcelObject);
             }
@@ -91,9 +85,8 @@ namespace BELRETOR.ExcelToDocument
             {
                 DataRow row = Table.NewRow();
                 int index = 0;
-                foreach (Forms.Data.Field_xl fi in Fields)
+                foreach (Forms.Data.Field_xl f in Fields)
                 {
-                    f = fi;
                     if (!String.IsNullOrEmpty(f.Name))
                     {
                         string value = valueList[index];
@@ -195,17 +188,17 @@ namespace BELRETOR.ExcelToDocument
 
         private static DataTable FindTable(DataTableCollection tables, string tableName)
         {
-            foreach (object tableObj in tables)
-                if (((DataTable)tableObj).TableName == tableName)
-                    return ((DataTable)tableObj);
+            foreach (DataTable table in tables)
+                if (table.TableName == tableName)
+                    return table;
             return null;
         }
 
         private static DataColumn FindColumn(DataTable table, string columnName)
         {
-            foreach (object columnObj in table.Columns)
-                if (((DataColumn)columnObj).ColumnName == columnName)
-                    return ((DataColumn)columnObj);
+            foreach (DataColumn column in table.Columns)
+                if (column.ColumnName == columnName)
+                    return column;
             return null;
         }
     }
